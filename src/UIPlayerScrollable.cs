@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UIPlayerScrollable : MonoBehaviour
+{
+	public UISprite m_bg;
+}
