@@ -103,7 +103,7 @@ public class FacebookRunner : FacebookCore
                 return;
 
             bool parsed = false;
-            Dictionary<string, object> decodedResult = (Dictionary<string, object>)JsonParser.JsonDecode(result.Text, ref parsed);
+            Dictionary<string, object> decodedResult = (Dictionary<string, object>)fastJSON.JsonParser.JsonDecode(result.Text, ref parsed);
             if (!parsed)
                 return;
 

@@ -408,7 +408,7 @@ public class GlobalData : MonoBehaviour {
 	public static bool BuyCostume(int index)
 	{
 		CharactersData.Character ch = characterData.characters[index];
-		if (ch.cost.costType == CharactersData.Character.COST.COST_TYPE.COIN)
+		if (ch.cost.costType == CharactersData.Character.COST.COST_TYPE.INGOTS)
 		{
 			if (totalCoins >= ch.cost.cost)
 			{

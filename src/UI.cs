@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Switches between menu panels by hiding every other panel and showing the target after a delay.
 /// </summary>
-public class UIGame : MonoBehaviour {
+public class UI : MonoBehaviour {
 	/* Enums */
 	public enum STATE	{ HOME,
 						GAME,                        
@@ -26,6 +26,7 @@ public class UIGame : MonoBehaviour {
     public UIStoreController uiStore;
     public UIAchievementsController uiAch;
     public UIStatsController uiStats;
+	public UICharacterController charController;
 
     public UIPanel txSplash;
     public UISprite spLoading;
@@ -44,9 +45,10 @@ public class UIGame : MonoBehaviour {
     private float timeToShow = -1.0f;
 	 // Use this for initialization
 	public void  Start () {
-        // Both the global screen marker and this UI start in GAME.
-        GlobalData.pantallaActual = UI.STATE.GAME;
-	    SetState(STATE.GAME);
+        // Becomes the UI GlobalData uses, then opens the screen the global marker names: HOME at
+        // launch, GAME when a run loads, MYSTERY or STATS after a run.
+        GlobalData.resetInstanceUI();
+	    SetState(GlobalData.pantallaActual);
         uiComon.Reset();
 	}
 
@@ -74,7 +76,7 @@ public class UIGame : MonoBehaviour {
         GAConnect.trackPage(newState.ToString());
         // Depenent de l'estat al que es vulgui canviar s'amaguen i es mostren els panells corresponents
 		switch(state){
-		    case UIGame.STATE.HOME:
+		    case UI.STATE.HOME:
                 this.disableMainCamera = false;
 	            this.uiGame.Hide(timeHide);
                 this.uiMission.Hide(timeHide);
@@ -85,7 +87,7 @@ public class UIGame : MonoBehaviour {
                 this.uiStats.Hide(timeHide);
                 this.panelToShow = this.uiHome;
                 break;
-		    case UIGame.STATE.GAME:
+		    case UI.STATE.GAME:
                 this.disableMainCamera = false;
                 this.uiHome.Hide(timeHide);
                 this.uiMission.Hide(timeHide);
@@ -97,7 +99,7 @@ public class UIGame : MonoBehaviour {
                 this.panelToShow = this.uiGame;
 	    	    break;
 
-		    case UIGame.STATE.MISSIONS:
+		    case UI.STATE.MISSIONS:
                 // Every screen other than HOME and GAME turns off the main camera while it is
                 // shown.
                 this.disableMainCamera = true;
@@ -111,7 +113,7 @@ public class UIGame : MonoBehaviour {
                 this.panelToShow = this.uiMission;
 		    	break;
 
-            case UIGame.STATE.MYSTERY:
+            case UI.STATE.MYSTERY:
                 this.disableMainCamera = true;
                 this.uiGame.Hide(timeHide);
                 this.uiMission.Hide(timeHide);
@@ -123,7 +125,7 @@ public class UIGame : MonoBehaviour {
                 this.panelToShow = this.uiMystery;
                 break;
 
-            case UIGame.STATE.HIGH_SCORE:
+            case UI.STATE.HIGH_SCORE:
                 this.disableMainCamera = true;
                 this.uiGame.Hide(timeHide);
                 this.uiMission.Hide(timeHide);
@@ -135,7 +137,7 @@ public class UIGame : MonoBehaviour {
                 this.panelToShow = this.uiHigh;
                 break;
 
-            case UIGame.STATE.STORE:
+            case UI.STATE.STORE:
                 this.disableMainCamera = true;
                 this.uiGame.Hide(timeHide);
                 this.uiMission.Hide(timeHide);
@@ -146,7 +148,7 @@ public class UIGame : MonoBehaviour {
                 this.uiStats.Hide(timeHide);
                 this.panelToShow = this.uiStore;
                 break;
-            case UIGame.STATE.ACHIEVEMENTS:
+            case UI.STATE.ACHIEVEMENTS:
                 this.disableMainCamera = true;
                 this.uiGame.Hide(timeHide);
                 this.uiMission.Hide(timeHide);
@@ -157,7 +159,7 @@ public class UIGame : MonoBehaviour {
                 this.uiStats.Hide(timeHide);
                 this.panelToShow = this.uiAch;
                 break;
-            case UIGame.STATE.STATS:
+            case UI.STATE.STATS:
                 this.disableMainCamera = true;
                 this.uiGame.Hide(timeHide);
                 this.uiMission.Hide(timeHide);
@@ -197,6 +199,6 @@ public class UIGame : MonoBehaviour {
 
     public void Reset()
     {
-        this.SetState(UIGame.STATE.NONE);
+        this.SetState(UI.STATE.NONE);
     }
 }

@@ -95,7 +95,7 @@ public class UIHighScoreController : UIPanelGeneric
         }
         
         bool success = false;
-        Dictionary<string, object> jsonResult = (Dictionary<string, object>)JsonParser.JsonDecode(result.Text, ref success);
+        Dictionary<string, object> jsonResult = (Dictionary<string, object>)fastJSON.JsonParser.JsonDecode(result.Text, ref success);
         
         if (success)
         {

@@ -275,8 +275,8 @@ public class UIStatsController : UIPanelGeneric
 				s.Fill (rank, null, name, score, UIScorePlayerView.BG_TYPE.ME, extrasprite, tweet);
 			} else {
 				// Rows other than the player's own alternate background by position, starting with
-				// EVEN at rank 1.
-				s.Fill (rank, null, name, score, (j % 2 == 0 ? UIScorePlayerView.BG_TYPE.EVEN : UIScorePlayerView.BG_TYPE.ODD), extrasprite, tweet);
+				// C1 at rank 1.
+				s.Fill (rank, null, name, score, (j % 2 == 0 ? UIScorePlayerView.BG_TYPE.C1 : UIScorePlayerView.BG_TYPE.C2), extrasprite, tweet);
 			}
 
 			lRank.Add (s);

@@ -106,6 +106,8 @@ namespace UnityEngine
 			get => controller;
 			set { controller = value; cur = null; triggers.Clear(); Current(); }
 		}
+		/// <summary>A deactivated object's animator starts over in its default state, as Unity's does.</summary>
+		internal void Rewind() { cur = null; triggers.Clear(); }
 		AnimatorState Current()
 		{
 			if (cur == null && controller != null && controller.states.Count > 0) Enter(controller.states[0], 0);

@@ -105,7 +105,7 @@ namespace UnityEngine
 		}
 		internal static void Deactivate(GameObject g)
 		{
-			foreach (var c in g.comps.ToArray()) if (c is MonoBehaviour mb) Sleep(mb);
+			foreach (var c in g.comps.ToArray()) if (c is MonoBehaviour mb) Sleep(mb); else if (c is Animator a) a.Rewind();
 			foreach (var ch in g.tr.children.ToArray()) if (ch.go.selfActive) Deactivate(ch.go);
 		}
 		static void Sleep(MonoBehaviour mb)

@@ -1,0 +1,5 @@
+/// <summary>
+/// Achievements screen panel.
+/// </summary>
+public class UIAchievementsController : UIPanelGeneric {
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Missions screen panel.
+/// </summary>
+public class UIMissionController : UIPanelGeneric {
+}
