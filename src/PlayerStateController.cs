@@ -466,6 +466,10 @@ public class PlayerStateController : MonoBehaviour {
 		}
 	}
 
+	void OnControllerColliderHit(ControllerColliderHit hit) {
+		currentState.OnCollision(hit);
+	}
+
 	public void PlayerShootArrow() {
 
 		if(GlobalData.currentCharacterPreset == 3)
