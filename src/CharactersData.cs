@@ -109,7 +109,7 @@ public class CharactersData : MonoBehaviour
             if (currentValue == string.Empty)
                 continue;
 
-            string value = EncDec.Decrypt(currentValue, "YOUR_COSTUME_KEY_" + keyString);
+            string value = EncDec.Decrypt(currentValue, "COSTUME_KEY_PLACEHOLDER_" + keyString);
 
             if (value == "of course")
             {

@@ -225,6 +225,18 @@ public class GlobalData : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
+		// A bought double-coins boost runs out in real time while the game runs.
+		if (secondsLeftDoubleCoins > 0.0f)
+		{
+			secondsLeftDoubleCoins -= Time.unscaledDeltaTime;
+			if (secondsLeftDoubleCoins <= 0.0f)
+			{
+				secondsLeftDoubleCoins = -1.0f;
+				doubleCoinsMult = 1;
+				SaveDoubleCoinsState();
+			}
+		}
+
 		if (ReduceTimescaleProgressive)
 		{
 			if (Time.timeScale != 0.0f)

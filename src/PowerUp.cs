@@ -84,6 +84,7 @@ public class PowerUp : MonoBehaviour {
 				break;
 				//ARROW
 			case EPowerType.P_HIGHARROW:
+				GlobalData.powerShootNormal = true;
 				GlobalData.powersActive[GlobalData.POWER_SHOOT] = 1;
 				GlobalData.ui.uiGame.AddPowerGUI(UIPower.TYPE.PW_SHOOT, UIPower.STATUS.ACTIVE);
 				MissionControl.UpdateMission(MissionControl.MISSION_TYPE.GRAB_SHOOT, 1);

@@ -573,7 +573,7 @@ public class UIStoreController : UIPanelGeneric
 		{
 			bool skipSuccesfull=false;
 
-			skipSuccesfull = GlobalData.Buy(ItemCosts.ITEM.SKIP_MISSION);
+			skipSuccesfull = GlobalData.Buy(ItemCosts.ITEM.SKIP);
 
 			if(skipSuccesfull)
 			{

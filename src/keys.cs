@@ -212,7 +212,10 @@ public class Keys
 			Key _key = keys[k];
 			if(_key.key == key)
 			{
+				// The type goes with the value, so a key read as a float and later written as text
+				// (DOUBLE_COINS_TIME) serializes as text and parses back.
 				_key.value = value;
+				_key.type = type;
 				found = true;
 				if(action == Keys.Action.Delete)
 					deleted = _key;
@@ -237,10 +240,18 @@ public class Keys
 			StoreKeys();
 	}
 
+	/// <summary>
+	/// The logged-in player's prefs saved in the cloud are merged in; nothing happens while nobody
+	/// is logged in.
+	/// </summary>
 	public static void LoadCloudState(){
+		string serial = CloudScore.GetInstance().GetCloudPrefs();
+		if(serial != null)
+			ParsePrefs(serial, false);
 	}
 
 	public static void SaveCloudState(){
+		CloudScore.GetInstance().ResolveToCloud(SerializePrefs());
 	}
 
 	/// <summary>

@@ -1,0 +1,106 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// The parts of the first commit that stopped a job, each seen through the console: collisions,
+/// a bought character, the skip price, the bow's time, the double-coins timer and the cloud save.
+/// </summary>
+public class MendTests {
+
+	static string Account() {
+		string account = Path.Combine(Path.GetTempPath(), "runner-fb-" + System.Guid.NewGuid().ToString("N") + ".json");
+		File.WriteAllText(account, "{\"id\":\"me1\",\"name\":\"Me\",\"picture\":\"\",\"friends\":[]}");
+		return account;
+	}
+
+	/// <summary>Signs in from the stats screen (10 cups) and opens the store on the cups tab.</summary>
+	static string SignInAndOpenTheCups(HostRun game) {
+		game.Show("click ButtonStats", "wait 1", "click StatsLogin", "wait 1", "click StatsClose", "wait 1", "click ButtonStore", "wait 1");
+		return game.Show("click StoreCups", "wait 0.5");
+	}
+
+	[Fact]
+	public void RunningIntoAWallIsAHeadOnCrash() {
+		using (HostRun game = new HostRun(Player.Veteran, "--seed", "1")) {
+			game.Show("click ButtonPlay", "wait 0.5");
+			Player.Autopilot(game, s => Regex.IsMatch(s, @"ahead OBS Wall side=-?0 at [0-9]\."), 300);
+			Assert.Equal("PS_FAILFRONT PS_DEAD", Player.States(game, "PS_FAILFRONT", "PS_DEAD"));
+		}
+	}
+
+	[Fact]
+	public void ABoughtCharacterIsStillOwnedBackOnTheHomeScreen() {
+		using (HostRun game = new HostRun(Player.Veteran, "--facebook", Account())) {
+			SignInAndOpenTheCups(game);
+			game.Show("click Buy_COINS1", "wait 0.5", "click ConfirmBuy", "wait 0.5", "click StoreHome", "wait 1");
+			string screen = game.Show("click CharRight", "wait 1", "click ButtonCharacter", "wait 1");
+			Assert.Equal("Play", Player.Label(screen, "lblPrice"));
+			game.Show("click CharLeft", "wait 1", "click ButtonPlay", "wait 3", "click ButtonSkipWait", "wait 3", "click ButtonExitToMenu", "wait 2");
+			screen = game.Show("click StatsClose", "wait 1", "click CharRight", "wait 1");
+			Assert.Equal("Rogue", Player.Label(screen, "LabelCharSelected"));
+			Assert.Equal("Play", Player.Label(screen, "lblPrice"));
+		}
+	}
+
+	[Fact]
+	public void SkippingAMissionChargesThePriceShown() {
+		using (HostRun game = new HostRun(null, "--facebook", Account())) {
+			SignInAndOpenTheCups(game);
+			string screen = game.Show("click Buy_COINS1", "wait 0.5", "click ConfirmBuy", "wait 0.5", "click StoreCoins", "wait 0.5");
+			int price = int.Parse(Regex.Replace(Player.Label(screen, "Skip1"), @"\D", ""));
+			Assert.Equal(300, price);
+			screen = game.Show("click Skip1", "wait 0.5");
+			Assert.Equal(2500 - price, Player.Number(screen, "coins"));
+		}
+	}
+
+	[Fact]
+	public void TheBowPickedUpFliesForItsUpgradedTime() {
+		using (HostRun game = new HostRun(Player.Veteran, "--seed", "21")) {
+			game.Show("click ButtonPlay", "wait 0.5");
+			string screen = Player.Autopilot(game, s => Regex.IsMatch(s, @"ahead ITEM arc side=-?\d+ at [12]\d\."), 300);
+			int side = int.Parse(Regex.Match(screen, @"ahead ITEM arc side=(-?\d+)").Groups[1].Value);
+			for (int i = 0; i < System.Math.Abs(side) / 2; i++)
+				game.Show(side < 0 ? "press left" : "press right", "wait 0.3");
+			int flying = 0;
+			for (int i = 0; i < 40 && flying < 2 || Player.State(screen) == "PS_POWERBOW"; i++, flying += Player.State(screen) == "PS_POWERBOW" ? 1 : 0)
+				screen = game.Show("wait 0.5");
+			// Level 1 of the shot lasts 6 s (GlobalData.GetPowerDuration); the head-start's flight is 15 s.
+			Assert.InRange(flying * 0.5, 5, 11);
+		}
+	}
+
+	[Fact]
+	public void TheDoubleCoinsBoostRunsOut() {
+		using (HostRun game = new HostRun(null, "--facebook", Account())) {
+			SignInAndOpenTheCups(game);
+			string screen = game.Show("click Buy_DOUBLE_COINS_1", "wait 0.5", "click ConfirmBuy", "wait 0.5");
+			Assert.Matches("00:(10:00|09:59)", Player.Label(screen, "Store.DoubleCoinsTime"));
+			Assert.Matches("00:(09:00|08:59)", Player.Label(game.Show("wait 60"), "Store.DoubleCoinsTime"));
+			screen = game.Show("wait 541");
+			Assert.Equal("", Player.Label(screen, "Store.DoubleCoinsTime"));
+			game.Quit();
+			using (HostRun again = new HostRun(game.Prefs)) {
+				screen = again.Show("click ButtonStore", "wait 1");
+				Assert.Equal("", Player.Label(screen, "Store.DoubleCoinsTime"));
+			}
+		}
+	}
+
+	[Fact]
+	public void TheSignedInPlayersProgressComesBackFromTheCloud() {
+		string account = Account();
+		string scores = Path.Combine(Path.GetTempPath(), "runner-scores-" + System.Guid.NewGuid().ToString("N") + ".json");
+		using (HostRun game = new HostRun(null, "--facebook", account, "--scores", scores)) {
+			SignInAndOpenTheCups(game);
+			Assert.Equal(2500, Player.Number(game.Show("click Buy_COINS1", "wait 0.5", "click ConfirmBuy", "wait 0.5"), "coins"));
+		}
+		Assert.Contains("TOTAL_COINS", File.ReadAllText(scores));
+		using (HostRun other = new HostRun(null, "--facebook", account, "--scores", scores)) {
+			Assert.Equal(0, Player.Number(other.Show(), "coins"));
+			string screen = other.Show("click ButtonStats", "wait 1", "click StatsLogin", "wait 1");
+			Assert.Equal(2500, Player.Number(screen, "coins"));
+		}
+	}
+}
