@@ -22,17 +22,20 @@ public class BoostJobs {
 		return game;
 	}
 
-	static string Slot(string screen, string power) {
-		return Regex.Match(screen, @"(PowerSlot\d)\[" + power + @"\]").Groups[1].Value;
+	/// <summary>
+	/// Buys the boost in the store, plays, and after the given seconds taps the slot that holds it.
+	/// </summary>
+	static string UseBoost(HostRun game, string item, string power, string after) {
+		game.Show("click Buy_" + item, "wait 0.5", "click StoreHome", "wait 1");
+		string screen = game.Show("click ButtonPlay", "wait " + after);
+		return game.Show("click " + Regex.Match(screen, @"(PowerSlot\d)\[" + power + @"\]").Groups[1].Value, "wait 0.1");
 	}
 
 	[Fact]
 	public void ThePlusFiveBoostRaisesTheMultiplier() {
 		string screen;
 		using (HostRun game = Rich(out screen)) {
-			game.Show("click Buy_PLUS5", "wait 0.5", "click StoreHome", "wait 1");
-			screen = game.Show("click ButtonPlay", "wait 0.5");
-			screen = game.Show("click " + Slot(screen, "INITIAL_PLUS_FIVE"), "wait 0.1");
+			screen = UseBoost(game, "PLUS5", "INITIAL_PLUS_FIVE", "0.5");
 			Assert.Contains("mult=6", screen);
 			Assert.Equal("X6", Player.Label(screen, "Game.Mult"));
 		}
@@ -42,11 +45,10 @@ public class BoostJobs {
 	public void TheHeadStartShotFliesTheRunnerAndLandsIt() {
 		string screen;
 		using (HostRun game = Rich(out screen)) {
-			game.Show("click Buy_HEADSTART", "wait 0.5", "click StoreHome", "wait 1");
 			// Taken once the first piece is passed: from the very first piece the landing throws
 			// (src/Worldgenerator.cs:425 reads the piece passed).
-			screen = game.Show("click ButtonPlay", "wait 1.5");
-			screen = game.Show("click " + Slot(screen, "INITIAL_SHOT"), "wait 2");
+			UseBoost(game, "HEADSTART", "INITIAL_SHOT", "1.5");
+			screen = game.Show("wait 2");
 			Assert.Equal("PS_POWERBOW", Player.State(screen));
 			int score = Player.Number(screen, "score");
 			for (int i = 0; i < 40 && Player.State(screen) == "PS_POWERBOW"; i++)
