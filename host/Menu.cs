@@ -18,12 +18,11 @@ public static class Menu {
 	const string voices = "s_entrar_bioma1 s_matar_dragon2 s_muerte1 s_init_game2 v_entrar_bioma4 v_matar_dragon2 v_caer_agua1 "
 		+ "v_caer_fuego1 v_init_game4 v_eligeme1 w_entrar_bioma4 w_matar_dragon6 w_muerte5 w_init_game2 w_eligeme3";
 
-	// The characters (presetNum = position, locale key char_<presetNum>): model, cost type, cost; WIZARD is owned.
-	static readonly (CharactersData.Character.MODEL model, CharactersData.Character.COST.COST_TYPE type, int cost)[] characters = {
-		(CharactersData.Character.MODEL.STAXX, CharactersData.Character.COST.COST_TYPE.INGOTS, 2000),
-		(CharactersData.Character.MODEL.VEGETTA, CharactersData.Character.COST.COST_TYPE.DIAMONDS, 50),
-		(CharactersData.Character.MODEL.WILLYREX, CharactersData.Character.COST.COST_TYPE.DIAMONDS, 50),
-		(CharactersData.Character.MODEL.WIZARD, CharactersData.Character.COST.COST_TYPE.INGOTS, 0),
+	// The characters' models (presetNum = position, locale key char_<presetNum>); WIZARD is owned, the others are sold
+	// in the store.
+	static readonly CharactersData.Character.MODEL[] characters = {
+		CharactersData.Character.MODEL.STAXX, CharactersData.Character.MODEL.VEGETTA,
+		CharactersData.Character.MODEL.WILLYREX, CharactersData.Character.MODEL.WIZARD,
 	};
 
 	public static void Build() {
@@ -69,8 +68,8 @@ public static class Menu {
 			CharactersData.Character ch = new CharactersData.Character();
 			ch.presetNum = i;
 			ch.localeKey = "char_" + i;
-			ch.model = characters[i].model;
-			ch.cost = new CharactersData.Character.COST { costType = characters[i].type, cost = characters[i].cost };
+			ch.model = characters[i];
+			ch.cost = new CharactersData.Character.COST();
 			ch.purchased = ch.model == CharactersData.Character.MODEL.WIZARD;
 			data.characters[i] = ch;
 		}

@@ -74,7 +74,8 @@ public static class Program {
 		case "ca": return SystemLanguage.Catalan;
 		case "fr": return SystemLanguage.French;
 		case "de": return SystemLanguage.German;
-		default: return (SystemLanguage)Enum.Parse(typeof(SystemLanguage), code, true);
+		// A code the engine doesn't name is a language the game doesn't know.
+		default: return Enum.TryParse(code, true, out SystemLanguage language) ? language : SystemLanguage.Unknown;
 		}
 	}
 

@@ -89,7 +89,7 @@ public static class Ui {
 	static UIComonController Comon(Transform t) {
 		UIComonController c = Make.Child<UIComonController>(t, "Comon");
 		c.popUp = Make.Child<UIPopUpController>(c.transform, "PopUp");
-		c.popUp.labelCupAwarded = Make.Label(c.popUp.transform, "PopUp.Award", "CUPS");
+		c.popUp.labelCupAwarded = Make.Label(c.popUp.transform, "PopUp.Award", "REWARD");
 		c.popUp.labelCupAwarded.gameObject.AddComponent<LabelLocalization>();
 		Labels(c.popUp, "PopUp.");
 		c.popUp.gameObject.SetActive(false);

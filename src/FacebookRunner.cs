@@ -23,8 +23,9 @@ public class FacebookRunner : FacebookCore
 
     protected override void OnLoggedIn(OnFacebookLoggedIn callback)
     {
-        base.OnLoggedIn(callback);
+        // The cloud progress comes back before the caller's callback, which may save to the cloud.
         Keys.LoadCloudState();
+        base.OnLoggedIn(callback);
 
         string currentValue = PlayerPrefs.GetString("INVITATION_SENT", string.Empty);
         // With nothing pending, the friend check is skipped.

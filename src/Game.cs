@@ -34,16 +34,19 @@ public class Game : MonoBehaviour {
 	}
 
 	IEnumerator Start() {
+		// Before the run's HUD is reset on the first frame, which reads isInTutorial.
+		GlobalData.init();
 		BlocsData.instance.LoadWithCoroutine();
 		while (!BlocsData.loaded)
 			yield return null;
 
-		GlobalData.init();
 		playerController.Initialize();
 		pursuerController.Initialize();
 		cameraController.Initialize();
 		worldGenerator = new WorldGenerator(depth);
 		worldGenerator.GenerateTree(depth);
+		// This scene's UI may not have started yet to make itself the current one.
+		GlobalData.resetInstanceUI();
 		GlobalData.deactivateSplash();
 		started = true;
 	}

@@ -136,6 +136,7 @@ public class GlobalData : MonoBehaviour {
 			if(eventQualityChanged != null) eventQualityChanged(quality);
 		} else {
 			ChangeToQualityIfPossible(0);
+			CallEventQualityChanged(0);
 		}
 
 		int audio = PlayerPrefs.GetInt("AUDIO_ON", 1);
@@ -325,8 +326,9 @@ public class GlobalData : MonoBehaviour {
 	{
 		bTutorial = ((Keys.GetInt("TUTORIAL_COMPLETED", 0) == 0 ) ? true : false);
 		
-		nSamarretes = Keys.GetInt("N_SAMARRETES", 0);
-		if (nSamarretes == 0)
+		// No saved count is a new player, who starts with 3; a saved 0 stays 0.
+		nSamarretes = Keys.GetInt("N_SAMARRETES", -1);
+		if (nSamarretes == -1)
 		{
 			nSamarretes = 3;
 		}

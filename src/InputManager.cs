@@ -3,9 +3,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Turns the player's gestures into inputs. Gameplay reads a queue: getMyInput gives the oldest
-/// pending input and whoever handles it removes it; an input nobody takes expires after its
-/// lifetime. Menus read only this frame's gesture with getInputNoList. On these machines the arrow
-/// keys are the swipes and space the tap.
+/// pending input and whoever handles it removes it; one handed out and left queued waits behind the
+/// others, and an input nobody takes expires after its lifetime. Menus read only this frame's
+/// gesture with getInputNoList. On these machines the arrow keys are the swipes and space the tap.
 /// </summary>
 public static class InputManager {
 
@@ -21,12 +21,14 @@ public static class InputManager {
 	const float GESTURE_LIFETIME = 0.5f;
 
 	static List<MyInput> inputs = new List<MyInput>();
+	static MyInput handedOut;
 	static INPUT frameInput = INPUT.NONE;
 	static int lastFrame = -1;
 
 	public static MyInput getMyInput() {
 		Poll();
-		return inputs.Count > 0 ? inputs[0] : null;
+		handedOut = inputs.Count > 0 ? inputs[0] : null;
+		return handedOut;
 	}
 
 	public static INPUT getInputNoList() {
@@ -53,6 +55,10 @@ public static class InputManager {
 			return;
 		lastFrame = Time.frameCount;
 		inputs.RemoveAll(i => i.expires < Time.unscaledTime);
+		// A tap waiting out the shot cooldown, or a swipe down a slide has acted on, holds back no
+		// later gesture.
+		if (inputs.Remove(handedOut))
+			inputs.Add(handedOut);
 
 		frameInput = INPUT.NONE;
 		if (Input.GetKeyDown(KeyCode.UpArrow))
@@ -66,7 +72,12 @@ public static class InputManager {
 		else if (Input.GetKeyDown(KeyCode.Space))
 			frameInput = INPUT.TAP;
 
-		if (frameInput != INPUT.NONE)
+		if (frameInput != INPUT.NONE) {
+			// A new swipe replaces the swipes still queued, so a slide's swipe down does not act
+			// again in the next state; a kept tap stays to fire once its cooldown ends.
+			if (frameInput != INPUT.TAP)
+				inputs.RemoveAll(i => i.input != INPUT.TAP && i.input != INPUT.TAP_SHIRT);
 			AddToList(frameInput, GESTURE_LIFETIME);
+		}
 	}
 }

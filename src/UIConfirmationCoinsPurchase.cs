@@ -98,6 +98,7 @@ public class UIConfirmationCoinsPurchase : MonoBehaviour {
                     minutes = 120;
                 GlobalData.AwardDoubleCoins(minutes);
                 GlobalData.ui.uiComon.ShowCustomPopUp(LocaleManager.getLiteral("popup_doublecoins_purchase"));
+                GlobalData.ui.uiStore.UpdateCoinsCupsLabels();
 
                 mobileIntegration.trackEvent("Trofeos Gastados", "Shop", "TrofeosGastados-Shop-Multiplicador-Coins-" + minutes.ToString(), ItemCosts.costs[item]);
             }

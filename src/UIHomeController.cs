@@ -40,9 +40,8 @@ public class UIHomeController : UIPanelGeneric {
 	}
 
 	/// <summary>
-	/// The character shown in the picker: an owned one is chosen and the run starts; one priced in
-	/// coins is bought with them; any other goes to the store's purchase of its product (the
-	/// product ids the picker shows the price of).
+	/// The character shown in the picker: an owned one is chosen and the run starts; any other goes
+	/// to the store's purchase of its product (the product ids the picker shows the price of).
 	/// </summary>
 	public void ButtonCharacterClicked() {
 		UICharacterController picker = GlobalData.ui.charController;
@@ -51,12 +50,6 @@ public class UIHomeController : UIPanelGeneric {
 			GlobalData.currentCharacterPreset = ch.presetNum;
 			GlobalData.SaveCurrentCostume();
 			ButtonPlayClicked();
-		}
-		else if (ch.cost.costType == CharactersData.Character.COST.COST_TYPE.INGOTS) {
-			if (GlobalData.BuyCostume(System.Array.IndexOf(picker.charData.characters, ch))) {
-				ch.purchased = true;
-				picker.actualitzaGui(ch);
-			}
 		}
 		else {
 			int productId = ch.presetNum == 0 ? 11 : ch.presetNum == 1 ? 13 : 12;

@@ -337,6 +337,7 @@ public class UIStatsController : UIPanelGeneric
 				
 					mobileIntegration.trackEvent ("Trofeos Recibidos", "Social Conectar", "TrofeosRecibidos-Social-Score-Conectar-Facebook", 10);
 				}
+				labelCups.text = LocaleManager.formatNumber (GlobalData.totalCups);
 
 				// The local high score is sent before friend scores are loaded so the player's own
 				// entry is current in the list; if sending fails the loading indicator stays on.

@@ -422,7 +422,9 @@ public class WorldGenerator{
 		if(rootBloc == null)
 			return;
 		
-		Biomes.setBlocToStart(currentSubBloc.blocName);
+		// Before the first piece is passed there is no bloc to start again from.
+		if(currentSubBloc != null)
+			Biomes.setBlocToStart(currentSubBloc.blocName);
 		
 		ReleaseNode(rootBloc,null);
 		rootBloc = null;

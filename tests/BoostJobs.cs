@@ -45,9 +45,7 @@ public class BoostJobs {
 	public void TheHeadStartShotFliesTheRunnerAndLandsIt() {
 		string screen;
 		using (HostRun game = Rich(out screen)) {
-			// Taken once the first piece is passed: from the very first piece the landing throws
-			// (src/Worldgenerator.cs:425 reads the piece passed).
-			UseBoost(game, "HEADSTART", "INITIAL_SHOT", "1.5");
+			UseBoost(game, "HEADSTART", "INITIAL_SHOT", "0.5");
 			screen = game.Show("wait 2");
 			Assert.Equal("PS_POWERBOW", Player.State(screen));
 			int score = Player.Number(screen, "score");

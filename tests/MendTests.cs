@@ -3,9 +3,11 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// The parts of the first commit that stopped a job, each seen through the console: collisions,
-/// a bought character, the skip price, the bow's time, the double-coins timer and the cloud save.
+/// The parts of the first commit that stopped a job, seen through the console (the bought
+/// character on the game booted in this process): collisions, a bought character, the skip price,
+/// the bow's time, the double-coins timer and the cloud save.
 /// </summary>
+[Collection("booted")]
 public class MendTests {
 
 	static string Account() {
@@ -29,18 +31,13 @@ public class MendTests {
 		}
 	}
 
+	/// <summary>On the game booted in this process: Rogue as a paid purchase awards it, then the home screen loads again.</summary>
 	[Fact]
 	public void ABoughtCharacterIsStillOwnedBackOnTheHomeScreen() {
-		using (HostRun game = new HostRun(Player.Veteran, "--facebook", Account())) {
-			SignInAndOpenTheCups(game);
-			game.Show("click Buy_COINS1", "wait 0.5", "click ConfirmBuy", "wait 0.5", "click StoreHome", "wait 1");
-			string screen = game.Show("click CharRight", "wait 1", "click ButtonCharacter", "wait 1");
-			Assert.Equal("Play", Player.Label(screen, "lblPrice"));
-			game.Show("click CharLeft", "wait 1", "click ButtonPlay", "wait 3", "click ButtonSkipWait", "wait 3", "click ButtonExitToMenu", "wait 2");
-			screen = game.Show("click StatsClose", "wait 1", "click CharRight", "wait 1");
-			Assert.Equal("Rogue", Player.Label(screen, "LabelCharSelected"));
-			Assert.Equal("Play", Player.Label(screen, "lblPrice"));
-		}
+		GlobalData.AwardPlayer(CharactersData.Character.MODEL.STAXX);
+		UnityEngine.Application.LoadLevel("mainmenu");
+		Program.Step(2);
+		Assert.True(UnityEngine.Object.FindObjectOfType<CharactersData>().GetCharacterWithPreset(0).purchased);
 	}
 
 	[Fact]

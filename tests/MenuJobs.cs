@@ -57,6 +57,18 @@ public class MenuJobs {
 	}
 
 	[Fact]
+	public void TheStoresSignInBringsBackTheCloudProgress() {
+		using (HostRun game = WithFacebook()) {
+			File.WriteAllText(Path.Combine(game.Folder, "scores.json"), "{\"players\":{\"me1\":{\"name\":\"Me\",\"score\":184,"
+				+ "\"prefs\":\"TOTAL_COINS|16|0;TOTAL_CUPS|10|0;HIGHS|184|0;GIVEN_CUPS_FOR_LOGIN_FB|1|0\"}}}");
+			string screen = game.Show("click ButtonStore", "wait 1", "click StoreCups", "wait 0.5", "click Buy_CONNECT_FACEBOOK", "wait 1");
+			Assert.Equal(16, Player.Number(screen, "coins"));
+			Assert.Equal(10, Player.Number(screen, "cups"));
+			Assert.Equal(184, Player.Number(screen, "highscore"));
+		}
+	}
+
+	[Fact]
 	public void CupsBuyCoinsAndADoubleCoinsBoostAfterConfirming() {
 		using (HostRun game = WithFacebook()) {
 			string screen = Coins2500(game);
@@ -106,15 +118,16 @@ public class MenuJobs {
 	}
 
 	[Fact]
-	public void ACharacterIsBrowsedBoughtWithCoinsAndPlayed() {
+	public void ACharacterIsBrowsedAskedOfTheStoreAndAnOwnedOnePlayed() {
 		using (HostRun game = WithFacebook()) {
 			string screen = game.Show("click CharRight", "wait 1");
 			Assert.Equal("Rogue", Player.Label(screen, "LabelCharSelected"));
 			Coins2500(game);
 			screen = game.Show("click StoreHome", "wait 1", "click ButtonCharacter", "wait 1");
-			Assert.Equal(500, Player.Number(screen, "coins"));
-			Assert.Equal("Play", Player.Label(screen, "lblPrice"));
-			screen = game.Show("click ButtonCharacter", "wait 3");
+			Assert.Contains("[billing] purchase of character_11 not completed (unpaid)", game.Errors);
+			Assert.Equal(2500, Player.Number(screen, "coins"));
+			Assert.Equal("1,99 €", Player.Label(screen, "lblPrice"));
+			screen = game.Show("click CharLeft", "wait 1", "click ButtonCharacter", "wait 3");
 			Assert.Contains("screen GAME", screen);
 			Assert.DoesNotContain("Exception", game.Errors);
 		}

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -60,6 +61,15 @@ public class RunJobs {
 	}
 
 	[Fact]
+	public void ASwipeAfterASlideOrACooldownTapMovesAtOnceAndTheTapStillShoots() {
+		using (HostRun game = Run()) {
+			Assert.Contains("pos=-2.0,", game.Show("press down", "wait 0.1", "press left", "wait 0.3"));
+			Assert.Contains("pos=0.0,", game.Show("press space", "wait 0.4", "press space", "wait 0.05", "press right", "wait 0.3"));
+			Assert.Contains("(8 left)", Player.Label(game.Show("wait 0.5", "click ButtonPause"), "Mission3"));
+		}
+	}
+
+	[Fact]
 	public void SpaceShootsAnArrowThatCountsForTheMission() {
 		using (HostRun game = Run()) {
 			string screen = game.Show("press space", "wait 0.2", "click ButtonPause");
@@ -101,6 +111,19 @@ public class RunJobs {
 	}
 
 	[Fact]
+	public void TheLastDrinkStaysUsedAtTheNextLaunch() {
+		using (HostRun game = Run()) {
+			game.Show("click PowerSlot1", "wait 5", "click ButtonSkipWait", "wait 3", "click ButtonContinue", "wait 1.5");
+			string screen = game.Show();
+			screen = game.Show("click " + Regex.Match(screen, @"(PowerSlot\d)\[DRINK\]").Groups[1].Value, "wait 0.2");
+			Assert.Equal(0, Player.Number(screen, "drinks"));
+			game.Quit();
+			using (HostRun again = new HostRun(game.Prefs))
+				Assert.Equal(0, Player.Number(again.Show(), "drinks"));
+		}
+	}
+
+	[Fact]
 	public void AnEarlyCrashIsSavedForFree() {
 		using (HostRun game = Run()) {
 			string screen = Graze(game);
@@ -137,6 +160,20 @@ public class RunJobs {
 			screen = game.Show("click ButtonPause", "click PauseHome", "click PauseExitYes", "wait 2");
 			Assert.Contains("screen HOME", screen);
 		}
+	}
+
+	[Fact]
+	public void ASecondRunInOneSessionTakesTaps() {
+		using (HostRun game = Run()) {
+			game.Show("click ButtonPause", "click PauseHome", "click PauseExitYes", "wait 2");
+			Assert.Contains("timescale=0", game.Show("click ButtonPlay", "wait 1", "click ButtonPause"));
+		}
+	}
+
+	[Fact]
+	public void TheTutorialRunOffersNoDrinkBeforeItsPrompt() {
+		using (HostRun game = new HostRun())
+			Assert.DoesNotContain("PowerSlot1", game.Show("click ButtonPlay", "wait 0.5"));
 	}
 
 	[Fact]
