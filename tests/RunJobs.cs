@@ -63,8 +63,9 @@ public class RunJobs {
 	[Fact]
 	public void ASwipeAfterASlideOrACooldownTapMovesAtOnceAndTheTapStillShoots() {
 		using (HostRun game = Run()) {
-			Assert.Contains("pos=-2.0,", game.Show("press down", "wait 0.1", "press left", "wait 0.3"));
-			Assert.Contains("pos=0.0,", game.Show("press space", "wait 0.4", "press space", "wait 0.05", "press right", "wait 0.3"));
+			// The slide's swipe down, left queued, does not act again in the jump.
+			Assert.Equal("PS_JUMP", Player.State(game.Show("press down", "wait 0.1", "press up", "wait 0.1")));
+			Assert.Contains("pos=-2.0,", game.Show("wait 1", "press space", "wait 0.4", "press space", "wait 0.05", "press left", "wait 0.3"));
 			Assert.Contains("(8 left)", Player.Label(game.Show("wait 0.5", "click ButtonPause"), "Mission3"));
 		}
 	}
