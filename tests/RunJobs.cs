@@ -114,8 +114,7 @@ public class RunJobs {
 	[Fact]
 	public void TheLastDrinkStaysUsedAtTheNextLaunch() {
 		using (HostRun game = Run()) {
-			game.Show("click PowerSlot1", "wait 5", "click ButtonSkipWait", "wait 3", "click ButtonContinue", "wait 1.5");
-			string screen = game.Show();
+			string screen = game.Show("click PowerSlot1", "wait 5", "click ButtonSkipWait", "wait 3", "click ButtonContinue", "wait 1.5");
 			screen = game.Show("click " + Regex.Match(screen, @"(PowerSlot\d)\[DRINK\]").Groups[1].Value, "wait 0.2");
 			Assert.Equal(0, Player.Number(screen, "drinks"));
 			game.Quit();
