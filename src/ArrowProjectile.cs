@@ -110,7 +110,9 @@ public class ArrowProjectile : BaseProjectile {
 				OnCollision(hit.collider);
 			}
 			
-			transform.position += delta;
+			// A shot that hit something does not go on through it.
+			if(state == ARROW_STATE.FLYING)
+				transform.position += delta;
 			
 			transform.Rotate(0,0,270 * Time.deltaTime, Space.Self);
 			
@@ -119,7 +121,7 @@ public class ArrowProjectile : BaseProjectile {
 		{
 			// Stuck arrows follow the dragon joint they hit using offsets taken at impact.
 			if(TRJoint){
-				transform.position = TRJoint.position + positionOffset;
+				transform.position = TRJoint.position + TRJoint.rotation * positionOffset;
 				transform.rotation = TRJoint.rotation * rotOffset;
 			}
 		}
@@ -200,10 +202,11 @@ public class ArrowProjectile : BaseProjectile {
 			
 			rigidbody.constraints = RigidbodyConstraints.None;
 			state = ARROW_STATE.FIXED;
-			// Offsets are kept so the arrow stays stuck to the moving dragon part.
+			// Offsets are kept in the joint's own frame so the arrow stays stuck to the moving
+			// dragon part.
 			TRJoint = collider.transform;
-			positionOffset = transform.position - collider.transform.position;
-			rotOffset = Quaternion.Euler(collider.transform.rotation.eulerAngles - transform.rotation.eulerAngles);
+			positionOffset = Quaternion.Inverse(collider.transform.rotation) * (transform.position - collider.transform.position);
+			rotOffset = Quaternion.Inverse(collider.transform.rotation) * transform.rotation;
 		}
 		else{
 			state = ARROW_STATE.BOUNCING;

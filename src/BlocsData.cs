@@ -4,6 +4,7 @@ using UnityEngine;
 using System.Xml;
 using System.IO;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Holds every level piece parsed from the "blocs" XML, keyed by piece name, and writes it back
@@ -211,11 +212,11 @@ public class BlocsData : MonoBehaviour {
 			writer.WriteAttributeString("NumCoinsJump", myObj.iNCoinsJump.ToString());
 			// Floats are written and later parsed with the current culture, so a comma-decimal
 			// locale changes the file format.
-			writer.WriteAttributeString("Separationstraight", myObj.fSeparationStraight.ToString("F4"));
-			writer.WriteAttributeString("Offsetygeneral", myObj.fYOffsetGeneral.ToString("F4"));
-			writer.WriteAttributeString("CenterX", myObj.centerPosition.x.ToString("F4"));
-			writer.WriteAttributeString("CenterY", myObj.centerPosition.y.ToString("F4"));
-			writer.WriteAttributeString("CenterZ", myObj.centerPosition.z.ToString("F4"));
+			writer.WriteAttributeString("Separationstraight", myObj.fSeparationStraight.ToString("F4", CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("Offsetygeneral", myObj.fYOffsetGeneral.ToString("F4", CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("CenterX", myObj.centerPosition.x.ToString("F4", CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("CenterY", myObj.centerPosition.y.ToString("F4", CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("CenterZ", myObj.centerPosition.z.ToString("F4", CultureInfo.InvariantCulture));
 		}
 
 		//Tutorial trigger attributes
@@ -244,7 +245,7 @@ public class BlocsData : MonoBehaviour {
 			writer.WriteAttributeString("ShowDrink", myObj.showDrink ? "1" : "0");
 			writer.WriteAttributeString("ShowInfo", myObj.showText ? "1" : "0");
 			writer.WriteAttributeString("InfoText", myObj.textInfo);
-			writer.WriteAttributeString("TimeHideInfo", myObj.timeHideInfo.ToString("F2"));
+			writer.WriteAttributeString("TimeHideInfo", myObj.timeHideInfo.ToString("F2", CultureInfo.InvariantCulture));
 		}
 		
 		//Power up attributes
@@ -256,21 +257,21 @@ public class BlocsData : MonoBehaviour {
 		//Animal attributes
 		if(obj.GetType() == typeof(BlocData.AnimalData)){
 			BlocData.AnimalData myObj = obj as BlocData.AnimalData;
-			writer.WriteAttributeString("AnimalWayPointX", myObj.wayPoint.x.ToString("F2"));
-			writer.WriteAttributeString("AnimalWayPointY", myObj.wayPoint.y.ToString("F2"));
-			writer.WriteAttributeString("AnimalWayPointZ", myObj.wayPoint.z.ToString("F2"));
+			writer.WriteAttributeString("AnimalWayPointX", myObj.wayPoint.x.ToString("F2", CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("AnimalWayPointY", myObj.wayPoint.y.ToString("F2", CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("AnimalWayPointZ", myObj.wayPoint.z.ToString("F2", CultureInfo.InvariantCulture));
 		}
 
 		//Write position
 		writer.WriteStartElement("Position");	
 		writer.WriteStartElement("x");	
-		writer.WriteString(obj.position.x.ToString("F4"));		
+		writer.WriteString(obj.position.x.ToString("F4", CultureInfo.InvariantCulture));		
 		writer.WriteEndElement(); 
 		writer.WriteStartElement("y");	
-		writer.WriteString(obj.position.y.ToString("F4"));
+		writer.WriteString(obj.position.y.ToString("F4", CultureInfo.InvariantCulture));
 		writer.WriteEndElement(); 
 		writer.WriteStartElement("z");	
-		writer.WriteString(obj.position.z.ToString("F4"));		
+		writer.WriteString(obj.position.z.ToString("F4", CultureInfo.InvariantCulture));		
 		writer.WriteEndElement(); 
 		writer.WriteEndElement(); 
 		
@@ -279,13 +280,13 @@ public class BlocsData : MonoBehaviour {
 		writer.WriteStartElement("x");	
 		// Rotations are stored as Euler angles, so values read back may differ from the ones
 		// written while giving the same orientation.
-		writer.WriteString(obj.rotation.eulerAngles.x.ToString("F4"));		
+		writer.WriteString(obj.rotation.eulerAngles.x.ToString("F4", CultureInfo.InvariantCulture));		
 		writer.WriteEndElement(); 
 		writer.WriteStartElement("y");	
-		writer.WriteString(obj.rotation.eulerAngles.y.ToString("F4"));		
+		writer.WriteString(obj.rotation.eulerAngles.y.ToString("F4", CultureInfo.InvariantCulture));		
 		writer.WriteEndElement(); 
 		writer.WriteStartElement("z");	
-		writer.WriteString(obj.rotation.eulerAngles.z.ToString("F4"));		
+		writer.WriteString(obj.rotation.eulerAngles.z.ToString("F4", CultureInfo.InvariantCulture));		
 		writer.WriteEndElement(); 
 		writer.WriteEndElement(); 
 		
@@ -319,31 +320,32 @@ public class BlocsData : MonoBehaviour {
 		
 		writer.WriteStartElement("Position");	
 		writer.WriteStartElement("x");	
-		writer.WriteString(data.position.x.ToString("F4"));		
+		writer.WriteString(data.position.x.ToString("F4", CultureInfo.InvariantCulture));		
 		writer.WriteEndElement(); 
 		writer.WriteStartElement("y");	
-		writer.WriteString(data.position.y.ToString("F4"));		
+		writer.WriteString(data.position.y.ToString("F4", CultureInfo.InvariantCulture));		
 		writer.WriteEndElement(); 
 		writer.WriteStartElement("z");	
-		writer.WriteString(data.position.z.ToString("F4"));		
+		writer.WriteString(data.position.z.ToString("F4", CultureInfo.InvariantCulture));		
 		writer.WriteEndElement(); 
 		writer.WriteEndElement(); 
 		
 		writer.WriteStartElement("Rotation");	
 		writer.WriteStartElement("x");	
-		writer.WriteString(data.rotation.eulerAngles.x.ToString("F4"));		
+		writer.WriteString(data.rotation.eulerAngles.x.ToString("F4", CultureInfo.InvariantCulture));		
 		writer.WriteEndElement(); 
 		writer.WriteStartElement("y");	
-		writer.WriteString(data.rotation.eulerAngles.y.ToString("F4"));		
+		writer.WriteString(data.rotation.eulerAngles.y.ToString("F4", CultureInfo.InvariantCulture));		
 		writer.WriteEndElement(); 
 		writer.WriteStartElement("z");	
-		writer.WriteString(data.rotation.eulerAngles.z.ToString("F4"));		
+		writer.WriteString(data.rotation.eulerAngles.z.ToString("F4", CultureInfo.InvariantCulture));		
 		writer.WriteEndElement(); 
 		writer.WriteEndElement(); 
 		
 		writer.WriteStartElement("Exits");	
 		foreach (BlocData.GenericObject exit in data.exits) {
 			writer.WriteStartElement("exit");
+			writer.WriteAttributeString("name", exit.name);
 			// An exit with no linked child is written as -1, which AddChild skips on load.
 			writer.WriteAttributeString ("to", data.childs.ContainsKey(exit) ? data.childs[exit].id.ToString() : "-1");
 			writer.WriteEndElement();
@@ -390,22 +392,22 @@ public class BlocsData : MonoBehaviour {
 		// this throws.
 		obj.name = node.Attributes["name"] != null ? node.Attributes["name"].Value : string.Empty;
 		XmlNode nodePosition = node.SelectSingleNode("Position");
-		Vector3 pos = new Vector3(float.Parse(nodePosition.SelectSingleNode("x").InnerText),float.Parse(nodePosition.SelectSingleNode("y").InnerText),float.Parse(nodePosition.SelectSingleNode("z").InnerText));
+		Vector3 pos = new Vector3(float.Parse(nodePosition.SelectSingleNode("x").InnerText, CultureInfo.InvariantCulture),float.Parse(nodePosition.SelectSingleNode("y").InnerText, CultureInfo.InvariantCulture),float.Parse(nodePosition.SelectSingleNode("z").InnerText, CultureInfo.InvariantCulture));
 		obj.position = pos;
 		XmlNode nodeRotation = node.SelectSingleNode("Rotation");
-		Quaternion rot = Quaternion.Euler (new Vector3(float.Parse(nodeRotation.SelectSingleNode("x").InnerText),float.Parse(nodeRotation.SelectSingleNode("y").InnerText),float.Parse(nodeRotation.SelectSingleNode("z").InnerText)));
+		Quaternion rot = Quaternion.Euler (new Vector3(float.Parse(nodeRotation.SelectSingleNode("x").InnerText, CultureInfo.InvariantCulture),float.Parse(nodeRotation.SelectSingleNode("y").InnerText, CultureInfo.InvariantCulture),float.Parse(nodeRotation.SelectSingleNode("z").InnerText, CultureInfo.InvariantCulture)));
 		obj.rotation = rot;
 
 		//Coins attributes load
 		if(node.Attributes["CoinsGentype"] != null && node.Attributes["CenterX"] != null){
 			(obj as BlocData.CoinsGeneratorData).iType = int.Parse(node.Attributes["CoinsGentype"].Value);
 			(obj as BlocData.CoinsGeneratorData).iNCoinsJump = int.Parse(node.Attributes["NumCoinsJump"].Value);
-			(obj as BlocData.CoinsGeneratorData).fSeparationStraight = float.Parse(node.Attributes["Separationstraight"].Value);
-			(obj as BlocData.CoinsGeneratorData).fYOffsetGeneral = float.Parse(node.Attributes["Offsetygeneral"].Value);
+			(obj as BlocData.CoinsGeneratorData).fSeparationStraight = float.Parse(node.Attributes["Separationstraight"].Value, CultureInfo.InvariantCulture);
+			(obj as BlocData.CoinsGeneratorData).fYOffsetGeneral = float.Parse(node.Attributes["Offsetygeneral"].Value, CultureInfo.InvariantCulture);
 			Vector3 centerPos = Vector3.zero;
-			centerPos.x = float.Parse(node.Attributes["CenterX"].Value);
-			centerPos.y = float.Parse(node.Attributes["CenterY"].Value);
-			centerPos.z = float.Parse(node.Attributes["CenterZ"].Value);
+			centerPos.x = float.Parse(node.Attributes["CenterX"].Value, CultureInfo.InvariantCulture);
+			centerPos.y = float.Parse(node.Attributes["CenterY"].Value, CultureInfo.InvariantCulture);
+			centerPos.z = float.Parse(node.Attributes["CenterZ"].Value, CultureInfo.InvariantCulture);
 			(obj as BlocData.CoinsGeneratorData).centerPosition = centerPos;
 		}
 		//Power up attributes load
@@ -415,7 +417,7 @@ public class BlocsData : MonoBehaviour {
 
 		//Animal attributes load
 		if(node.Attributes["AnimalWayPointX"] != null){
-			(obj as BlocData.AnimalData).wayPoint = new Vector3(float.Parse(node.Attributes["AnimalWayPointX"].Value), float.Parse(node.Attributes["AnimalWayPointY"].Value), float.Parse(node.Attributes["AnimalWayPointZ"].Value));
+			(obj as BlocData.AnimalData).wayPoint = new Vector3(float.Parse(node.Attributes["AnimalWayPointX"].Value, CultureInfo.InvariantCulture), float.Parse(node.Attributes["AnimalWayPointY"].Value, CultureInfo.InvariantCulture), float.Parse(node.Attributes["AnimalWayPointZ"].Value, CultureInfo.InvariantCulture));
 		}
 		
 		//Tutorial trigger load
@@ -442,7 +444,7 @@ public class BlocsData : MonoBehaviour {
 			(obj as BlocData.TriggerTutorial).showDrink = node.Attributes["ShowDrink"].Value == "1" ? true : false;
 			(obj as BlocData.TriggerTutorial).showText = node.Attributes["ShowInfo"].Value == "1" ? true : false;
 			(obj as BlocData.TriggerTutorial).textInfo = node.Attributes["InfoText"].Value;
-			(obj as BlocData.TriggerTutorial).timeHideInfo = float.Parse(node.Attributes["TimeHideInfo"].Value);
+			(obj as BlocData.TriggerTutorial).timeHideInfo = float.Parse(node.Attributes["TimeHideInfo"].Value, CultureInfo.InvariantCulture);
 		}
 
 		return obj;	
@@ -469,10 +471,10 @@ public class BlocsData : MonoBehaviour {
 		subBlocData.id = int.Parse(node.Attributes ["id"].Value);
 		
 		XmlNode nodePosition = node.SelectSingleNode("Position");
-		Vector3 pos = new Vector3(float.Parse(nodePosition.SelectSingleNode("x").InnerText),float.Parse(nodePosition.SelectSingleNode("y").InnerText),float.Parse(nodePosition.SelectSingleNode("z").InnerText));
+		Vector3 pos = new Vector3(float.Parse(nodePosition.SelectSingleNode("x").InnerText, CultureInfo.InvariantCulture),float.Parse(nodePosition.SelectSingleNode("y").InnerText, CultureInfo.InvariantCulture),float.Parse(nodePosition.SelectSingleNode("z").InnerText, CultureInfo.InvariantCulture));
 		subBlocData.position = pos;
 		XmlNode nodeRotation = node.SelectSingleNode("Rotation");
-		Quaternion rot = Quaternion.Euler (new Vector3(float.Parse(nodeRotation.SelectSingleNode("x").InnerText),float.Parse(nodeRotation.SelectSingleNode("y").InnerText),float.Parse(nodeRotation.SelectSingleNode("z").InnerText)));
+		Quaternion rot = Quaternion.Euler (new Vector3(float.Parse(nodeRotation.SelectSingleNode("x").InnerText, CultureInfo.InvariantCulture),float.Parse(nodeRotation.SelectSingleNode("y").InnerText, CultureInfo.InvariantCulture),float.Parse(nodeRotation.SelectSingleNode("z").InnerText, CultureInfo.InvariantCulture)));
 		subBlocData.rotation = rot;
 		
 		XmlNodeList nodeListExit = node.SelectSingleNode("Exits").ChildNodes;

@@ -96,7 +96,7 @@ public class CameraInGameState : BaseCameraState
 		float dot = Vector3.Dot(objectivePosition - playerPosition, Game.Instance.playerController.transform.forward);
 		
 		// If player is going backwards, and point is not too far, still follow him
-		if(dot > 0 && point.magnitude < 100) {
+		if(dot > 0 && (point - player).magnitude < 100) {
 			Vector3 offsetDistance = playerPosition - objectivePosition;
 			objectivePosition = playerPosition + offsetDistance;
 		}

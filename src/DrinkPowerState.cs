@@ -43,8 +43,7 @@ public class DrinkPowerState : BasePowerState {
 
 	public override void OnUpdate ()
 	{
-		// The recharge countdown runs even when isActive is false, because the expiry branch never
-		// clears isActive.
+		// The recharge countdown runs while isActive is false: the expiry branch clears it.
 		if(this.recharging)
 		{
 			this.timeRecharge -= Time.deltaTime;
@@ -76,7 +75,7 @@ public class DrinkPowerState : BasePowerState {
 			{
 				GlobalData.ui.uiGame.RemovePowerGUI(UIPower.TYPE.DRINK, UIPower.STATUS.ACTIVE);
 			}
-			
+			this.isActive = false;
 			
 			return;
 		}

@@ -8,6 +8,11 @@ public class FrustumQualitySettings : MonoBehaviour {
         GlobalData.eventQualityChanged += OnQualityChanged;
 	}
 
+	void OnDestroy ()
+	{
+		GlobalData.eventQualityChanged -= OnQualityChanged;
+	}
+
     /// <summary>
     /// At each level the fog ends before the far clip plane (38.3 &lt; 45, 46 &lt; 55, 55 &lt; 65),
     /// so geometry fades out before it is clipped. Levels 2 and 3 share settings, and any other

@@ -22,8 +22,9 @@ public class PlayerDeadState : BasePlayerState {
 			Game.Instance.worldGenerator.Ressurrect();
 		}
 
-		// An active potion that is not recharging revives the player immediately.
-		if( Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex( EPowerType.P_POTION )].IsActive && !(Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex( EPowerType.P_POTION )] as DrinkPowerState).recharging ){
+		// Outside the tutorial, an active potion that is not recharging revives the player
+		// immediately.
+		if( !GlobalData.isInTutorial && Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex( EPowerType.P_POTION )].IsActive && !(Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex( EPowerType.P_POTION )] as DrinkPowerState).recharging ){
 				Game.Instance.worldGenerator.Ressurrect();
 		}
 	}

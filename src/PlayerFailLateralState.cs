@@ -54,10 +54,10 @@ public class PlayerFailLateralState : BasePlayerState {
 		}
 		
 		
-		// The fall switch checks the "failfront" animation name, so it fires only if that clip is
-		// playing.
+		// With no ground below, the state switches to the fall animation partway through the side
+		// crash. From then on isFalling keeps gravity applied.
 		if(!isThereGround && !playerController.character.isGrounded){
-			if(playerController.animator.GetCurrentAnimatorStateInfo(0).IsName("failfront")){
+			if(playerController.animator.GetCurrentAnimatorStateInfo(0).IsTag("FailLateral")){
 				if(playerController.animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 0.4f){
 					isFalling = true;
 					playerController.animator.SetTrigger("tFall");

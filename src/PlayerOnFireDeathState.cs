@@ -32,6 +32,7 @@ public class PlayerOnFireDeathState : BasePlayerState {
 		playerController.ResetAllTriggers();
 		playerController.animator.SetTrigger( "tBurnAss" );
 
+		trailLava = null;
 		if (playerController.butHurtsLava) {
 			GameObject lava = Game.Instance.factory.GetObject ("Lava PS TRIAL");
 			lava.SetActive(true);

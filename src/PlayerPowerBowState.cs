@@ -81,8 +81,8 @@ public class PlayerPowerBowState : BasePlayerState {
 		aY = -v0y/((powerDuration+timeToAugment) * 0.5f);
 		float timeToMDistance = -v0y/aY;
 
-		// initialPos still holds the value from the previous entry here, since it is only set a
-		// few lines below.
+		initialPos = playerController.transform.position + Vector3.up*0.7f;
+
 		float myDistThrown = initialPos.y + v0y*timeToMDistance + 0.5f*aY *timeToMDistance*timeToMDistance;
 		nuvolsArrowController.newY = myDistThrown - 20;
 
@@ -93,8 +93,6 @@ public class PlayerPowerBowState : BasePlayerState {
 		velTotal.y = v0y;
 		velTotal.x = dir.x * v0xz;
 		velTotal.z = dir.y * v0xz;
-
-		initialPos = playerController.transform.position + Vector3.up*0.7f;
 
 		// Calculate positionX and Z where player will land
 		float t1 = (-v0y+Mathf.Sqrt(v0y*v0y-2*aY*initialPos.y))/aY;

@@ -33,6 +33,7 @@ public class PlayerSlideState : BasePlayerState {
 		// earlier slide.
 		playerController.animator.SetFloat( "cColliderHeight" , 4.3f );
 		playerController.animator.SetFloat( "cColliderY" , 2.02f );
+		playerController.animator.SetFloat( "cColliderRadius" , 0.95f );
 			
 		playerController.ResetAllTriggers();
 		playerController.animator.SetTrigger( "tSlide" );
@@ -54,6 +55,7 @@ public class PlayerSlideState : BasePlayerState {
 		
 		playerController.animator.SetFloat( "cColliderHeight" , 4.3f );
 		playerController.animator.SetFloat( "cColliderY" , 2.02f );
+		playerController.animator.SetFloat( "cColliderRadius" , 0.95f );
 	}
 	
 	public override void OnUpdate()

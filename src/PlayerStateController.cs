@@ -454,7 +454,7 @@ public class PlayerStateController : MonoBehaviour {
 				ChangeState(EPlayerState.PS_DEAD);
 			}
 		}
-		else if(other.name == "HitTrigger" && currentStateEnum != EPlayerState.PS_DEAD && currentStateEnum != EPlayerState.PS_FREEZE) {
+		else if(other.name == "HitTrigger" && currentStateEnum != EPlayerState.PS_HIT && currentStateEnum != EPlayerState.PS_DEAD && currentStateEnum != EPlayerState.PS_FREEZE) {
 			Game.Instance.playerController.ChangeState(EPlayerState.PS_HIT);
 		}
 		else if(other.name == "TRG Spikes" &&

@@ -7,6 +7,9 @@ using UnityEngine;
 public class PortalTrigger : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other) {
+		if (other.tag != "Player") {
+			return;
+		}
 		if (audio != null) {
 			audio.PlayDelayed(0.1f);
 		}

@@ -67,9 +67,10 @@ public class PursuerEnteringState : BasePursuerState
         // 20 gives 0.5 s.
         float delay = pursuer.fHiddenZOffset / Game.Instance.playerController.speed;
 
-        // On very short frames this returns before the position is written and before nFrame
-        // advances, so the buffer slot is simply overwritten next frame.
-        if (Time.deltaTime < 0.01f)
+        // On a frame of almost no time (under 0.001 s, as when paused) this returns before the
+        // position is written and before nFrame advances, so the buffer slot is simply overwritten
+        // next frame.
+        if (Time.deltaTime < 0.001f)
         {
             return;
         }

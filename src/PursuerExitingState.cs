@@ -67,9 +67,9 @@ public class PursuerExitingState : BasePursuerState
         // rises and drops where the runner did.
         float delay = pursuer.fHiddenZOffset / Game.Instance.playerController.speed;
 
-        // Skips the rest of the frame, including the nFrame advance, when the step is under 0.01
+        // Skips the rest of the frame, including the nFrame advance, when the step is under 0.001
         // s.
-        if (Time.deltaTime < 0.01f)
+        if (Time.deltaTime < 0.001f)
         {
             return;
         }

@@ -64,8 +64,8 @@ public class PursuerHiddenState : BasePursuerState
         // Delay in seconds equal to the hidden distance divided by the runner's speed.
         float delay = pursuer.fHiddenZOffset / Game.Instance.playerController.speed;
 
-        // Returns without moving and without advancing nFrame when the frame is under 0.01 s.
-        if (Time.deltaTime < 0.01f)
+        // Returns without moving and without advancing nFrame when the frame is under 0.001 s.
+        if (Time.deltaTime < 0.001f)
         {
             return;
         }

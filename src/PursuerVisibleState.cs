@@ -63,7 +63,7 @@ public class PursuerVisibleState : BasePursuerState
         // s, about 2 frames at 50 fps.
         float delay = pursuer.fVisibleZOffset / Game.Instance.playerController.speed * 0.2f;
 
-        // The cutoff here is 0.001 s, ten times lower than in the other states.
+        // The cutoff is 0.001 s, as in the other states.
         if (Time.deltaTime < 0.001f)
         {
             return;

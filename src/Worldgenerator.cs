@@ -99,6 +99,7 @@ public class WorldGenerator{
 					// The chosen exit is passed so RelaseRootAndHop keeps that branch and releases
 					// the others.
 					ExtendTree(rootBloc.exits[l]);
+					break;
 				}
 			}	
 
@@ -386,13 +387,14 @@ public class WorldGenerator{
 
 		thereIsWorld = false;
 
-		// Without a current sub-bloc there is no bloc name to hand to Biomes, so nothing is
-		// released.
-		if(rootBloc == null || currentSubBloc == null)
+		if(rootBloc == null)
 			return;
 		
-		if(!GlobalData.bTutorial)
-			Biomes.setBlocToStart(currentSubBloc.blocName);
+		if(!GlobalData.bTutorial){
+			// Before the first piece is passed there is no bloc to start again from.
+			if(currentSubBloc != null)
+				Biomes.setBlocToStart(currentSubBloc.blocName);
+		}
 		else{
 			GlobalData.fakeScore = 0;
 			GlobalData.score = 0;

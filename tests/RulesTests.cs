@@ -1,9 +1,11 @@
+using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The rules the jobs rest on, run on the booted game: missions, prices, the prefs round trip,
-/// number formats and the skip price bands.
+/// number formats, the skip price bands and the pieces read under a decimal-comma locale.
 /// </summary>
 [Collection("booted")]
 public class RulesTests {
@@ -125,5 +127,18 @@ public class RulesTests {
 		for (int i = 0; i < done; i++)
 			MissionControl.activeMissions[i].completed = true;
 		Assert.Equal(price, GlobalData.GetSkipCost(level));
+	}
+
+	[Fact]
+	public void PiecesReadTheSameWhereTheDecimalSeparatorIsAComma() {
+		CultureInfo before = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("es-ES");
+		BlocsData.dBlocs = null;
+		BlocsData.instance.LoadWithCoroutine();
+		for (int i = 0; i < 600 && !BlocsData.loaded; i++)
+			Program.Step(1);
+		CultureInfo.CurrentCulture = before;
+		BlocData.TriggerTutorial prompt = BlocsData.dBlocs["Bloc_Tutorial"].listSubBlocs.SelectMany(p => p.obstacles).OfType<BlocData.TriggerTutorial>().First();
+		Assert.Equal(2f, prompt.timeHideInfo);
 	}
 }

@@ -112,11 +112,13 @@ public class RunJobs {
 	}
 
 	[Fact]
-	public void TheLastDrinkStaysUsedAtTheNextLaunch() {
-		using (HostRun game = Run()) {
+	public void TheLastDrinkRunsOutAndStaysUsedAtTheNextLaunch() {
+		using (HostRun game = Run("--seed", "3")) {
 			string screen = game.Show("click PowerSlot1", "wait 5", "click ButtonSkipWait", "wait 3", "click ButtonContinue", "wait 1.5");
 			screen = game.Show("click " + Regex.Match(screen, @"(PowerSlot\d)\[DRINK\]").Groups[1].Value, "wait 0.2");
 			Assert.Equal(0, Player.Number(screen, "drinks"));
+			// Once its 20 s run out, the drink is over: it no longer saves a crash.
+			Assert.DoesNotContain("P_POTION", Player.Autopilot(game, s => !s.Contains("P_POTION("), 21));
 			game.Quit();
 			using (HostRun again = new HostRun(game.Prefs))
 				Assert.Equal(0, Player.Number(again.Show(), "drinks"));
