@@ -92,7 +92,7 @@ public class UIFinalScore : MonoBehaviour
                 // Nobody was beaten, so show the player's own best, either this run or the stored
                 // high score.
                 texFace.mainTexture = FacebookCore.instance.me.photo;
-                string[] separators = FacebookCore.instance.me.name.Split(' ');
+                string[] separators = FacebookCore.instance.me.name.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 if (separators != null && separators.Length > 0 && separators[0] != null)
                 {
                     labelBeatName.text = separators[0];
@@ -118,7 +118,7 @@ public class UIFinalScore : MonoBehaviour
                         texFace.mainTexture = theTexture;
                         texFace.Update();
                     }, "");
-                    string[] separators = maxProfile.name.Split(' ');
+                    string[] separators = maxProfile.name.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                     if (separators != null && separators.Length > 0 && separators[0] != null)
                     {
                         labelBeatName.text = separators[0];
