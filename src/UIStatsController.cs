@@ -200,7 +200,7 @@ public class UIStatsController : UIPanelGeneric
 	
 			// Key 0 of the signed-in player's scores wins over the local high score when it is
 			// larger, so the local best never shows less than the stored one.
-			if (int.Parse (FacebookCore.GetInstance ().me.scores [0]) > GlobalData.highScore) {
+			if (FacebookCore.GetInstance ().me.scores.ContainsKey (0) && int.Parse (FacebookCore.GetInstance ().me.scores [0]) > GlobalData.highScore) {
 				GlobalData.highScore = int.Parse (FacebookCore.GetInstance ().me.scores [0]);
 			}
 			l.Add (FacebookCore.GetInstance ().me);
@@ -283,12 +283,12 @@ public class UIStatsController : UIPanelGeneric
 	
 
 			// The row index travels as the callback's data string because the image can arrive
-			// after later rows are added or after the list is rebuilt; the bounds check drops
-			// images for rows that no longer exist.
+			// after later rows are added or after the list is rebuilt; the check drops images for
+			// rows that no longer exist or were replaced by a rebuild.
 			SocialUtil.GetInstance ().FetchImageFromURLAsync (l [j].picture, delegate(Texture2D theTexture, string data) {
 				int index = int.Parse (data);
 				if (lRank.Count > 0) {
-					if (index >= 0 && index < lRank.Count)
+					if (index >= 0 && index < lRank.Count && lRank [index] == s)
 						lRank [index].textureFace.mainTexture = theTexture;
 				}
 			}, j.ToString ());
@@ -340,7 +340,8 @@ public class UIStatsController : UIPanelGeneric
 				labelCups.text = LocaleManager.formatNumber (GlobalData.totalCups);
 
 				// The local high score is sent before friend scores are loaded so the player's own
-				// entry is current in the list; if sending fails the loading indicator stays on.
+				// entry is current in the list; if sending or loading fails, Reset loads the scores
+				// again and shows the error when that fails too.
 				CloudScore.GetInstance ().SendScore (GlobalData.highScore, 0, delegate(bool sendOk) {
 					if (sendOk) {
 
@@ -359,11 +360,15 @@ public class UIStatsController : UIPanelGeneric
 									goScreenInvite.SetActive (true);
 								}
 
+							} else {
+								Reset ();
 							}
 
 						}); 
 
 			
+					} else {
+						Reset ();
 					}
 
 				}); 
