@@ -170,8 +170,8 @@ public class UI : MonoBehaviour {
                 this.uiAch.Hide(timeHide);
                 this.panelToShow = this.uiStats;
                 break;
-		    // Covers NONE: everything is hidden and panelToShow keeps its old value, so that panel
-		    // is shown again when the delay ends.
+		    // Covers NONE: everything is hidden and nothing is pending, so no panel is shown when
+		    // the delay ends.
 		    default:
                 this.uiGame.Hide(timeHide);
                 this.uiMission.Hide(timeHide);
@@ -181,6 +181,7 @@ public class UI : MonoBehaviour {
                 this.uiStore.Hide(timeHide);
                 this.uiAch.Hide(timeHide);
                 this.uiStats.Hide(timeHide);
+                this.timeToShow = -1.0f;
 	    		break;
 		}
 	}

@@ -265,8 +265,8 @@ public class UIGameController : UIPanelGeneric
 
         comptadorBitxos++;
 
-        // The reward is given once per run, on the 50th pickup; hasGivenMBox is only cleared in
-        // Start.
+        // The reward is given once per run, on the 50th pickup; hasGivenMBox is cleared in Start
+        // and in Reset.
         if (comptadorBitxos >= 50 && !hasGivenMBox)
         {
             hasGivenMBox = true;
@@ -379,7 +379,7 @@ public class UIGameController : UIPanelGeneric
                     queueSuperation.Enqueue(CloudScore.m_FriendScores[i]);
             }
         }
-        else if (FacebookCore.GetInstance().isLoggedIn())
+        else if (FacebookCore.GetInstance().isLoggedIn() && FacebookCore.GetInstance().me.scores.ContainsKey(0))
         {
             queueSuperation.Enqueue(FacebookCore.GetInstance().me);
         }
@@ -474,6 +474,7 @@ public class UIGameController : UIPanelGeneric
         // The counter is zeroed again here, after the power buttons have been set up, and the bar
         // and marker are reset with it.
         comptadorBitxos = 0;
+        hasGivenMBox = false;
         fillBitxos.fillAmount = comptadorBitxos / 50.0f;
         labelBitxos.text = "" + comptadorBitxos;
         

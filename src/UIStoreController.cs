@@ -41,6 +41,8 @@ public class UIStoreController : UIPanelGeneric
 	public UIButton mission3But;
 	public UILabel labelDoubleDTimer;
 
+	private int labelCupsWidth = 0;
+
 	void OnEnable()
 	{
 		InAppsRunner.eventPricesShoulUpdate += UpdatePrices;
@@ -80,8 +82,11 @@ public class UIStoreController : UIPanelGeneric
 		spriteHeaderCup.UpdateAnchors();
 		spriteHeaderCup.UpdateAnchors();
 		headerBG.UpdateAnchors();
-		// The cups label is doubled after the anchors update, giving room for wider numbers.
-		labelCups.width *= 2;
+		// The cups label gets twice its first width after the anchors update, giving room for wider
+		// numbers; its first width is kept so later calls do not double it again.
+		if(labelCupsWidth == 0)
+			labelCupsWidth = labelCups.width;
+		labelCups.width = labelCupsWidth * 2;
 	}
 	
 	public override void Reset()

@@ -4,8 +4,9 @@ using Xunit;
 
 /// <summary>
 /// The parts of the first commit that stopped a job, seen through the console (the bought
-/// character on the game booted in this process): collisions, a bought character, the skip price,
-/// the bow's time, the double-coins timer and the cloud save.
+/// character, the store's header, the UI reset and the kills' ball on the game booted in this
+/// process): collisions, a bought character, the store reopened, the skip price, the bow's time,
+/// the ball for 50 kills in each run, the double-coins timer and the cloud save.
 /// </summary>
 [Collection("booted")]
 public class MendTests {
@@ -38,6 +39,46 @@ public class MendTests {
 		UnityEngine.Application.LoadLevel("mainmenu");
 		Program.Step(2);
 		Assert.True(UnityEngine.Object.FindObjectOfType<CharactersData>().GetCharacterWithPreset(0).purchased);
+	}
+
+	/// <summary>On the game booted in this process: the store opened twice keeps its cups label's width, and a reset hides every panel for good.</summary>
+	[Fact]
+	public void TheStoreOpenedAgainKeepsItsHeaderAndAResetLeavesThePanelsHidden() {
+		UnityEngine.Application.LoadLevel("mainmenu");
+		Program.Step(2);
+		UI ui = GlobalData.ui;
+		ui.uiHome.ButtonStoreClicked();
+		Program.Step(30);
+		int width = ui.uiStore.labelCups.width;
+		ui.uiStore.ButtonClose();
+		Program.Step(30);
+		ui.uiHome.ButtonStoreClicked();
+		Program.Step(30);
+		Assert.Equal(width, ui.uiStore.labelCups.width);
+		ui.Reset();
+		Program.Step(30);
+		Assert.False(ui.uiStore.visible || ui.uiHome.visible);
+		ui.SetState(UI.STATE.HOME);
+		Program.Step(30);
+	}
+
+	/// <summary>On the game booted in this process: 50 kills in a run and 50 more after continuing give a ball each.</summary>
+	[Fact]
+	public void FiftyKillsGiveABallInEachRun() {
+		GlobalData.pantallaActual = UI.STATE.GAME;
+		UnityEngine.Application.LoadLevel("Game");
+		Program.Step(240);
+		int balls = GlobalData.goldenBalls;
+		for (int i = 0; i < 50; i++)
+			GlobalData.ui.uiGame.updateBitxoCounter();
+		GlobalData.ui.uiGame.finalScore.ButtonContinue();
+		for (int i = 0; i < 50; i++)
+			GlobalData.ui.uiGame.updateBitxoCounter();
+		Assert.Equal(balls + 2, GlobalData.goldenBalls);
+		GlobalData.goldenBalls = balls;
+		GlobalData.pantallaActual = UI.STATE.HOME;
+		UnityEngine.Application.LoadLevel("mainmenu");
+		Program.Step(2);
 	}
 
 	[Fact]
