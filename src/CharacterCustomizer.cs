@@ -30,7 +30,7 @@ public class CharacterCustomizer : MonoBehaviour {
     /// <summary>
     /// The first entry whose presetNum matches preset wins. Its model value indexes both
     /// skinnedMeshRenderers and avatars, so both arrays must follow the MODEL order. Release runs
-    /// first, so the renderers end up disabled even when no preset matches.
+    /// first, so the renderers end up disabled when no preset matches; a match enables its own.
     /// </summary>
     public void SetCurrentPreset(bool unloadResourcesOnFinished = true)
     {
@@ -68,6 +68,7 @@ public class CharacterCustomizer : MonoBehaviour {
         }
 
         r.transform.parent.gameObject.SetActive(true);
+        r.enabled = true;
         name = data.characters[index].name;
 
 

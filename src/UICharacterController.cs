@@ -44,9 +44,9 @@ public class UICharacterController : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Input and rotation pause in the mystery state or while the store is open; the || check
-		// reads GlobalData.ui even when it is null.
-		if ( ( GlobalData.ui != null) && GlobalData.ui.getState() == UI.STATE.MYSTERY || GlobalData.ui.uiStore.visible )
+		// Input and rotation pause in the mystery state or while the store is open; both are read
+		// only once GlobalData.ui is set.
+		if ( ( GlobalData.ui != null) && ( GlobalData.ui.getState() == UI.STATE.MYSTERY || GlobalData.ui.uiStore.visible ) )
 			return;
 		InputManager.INPUT input = InputManager.getInputNoList();
 		switch(input)

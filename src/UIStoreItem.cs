@@ -367,6 +367,8 @@ public class UIStoreItem : MonoBehaviour{
 				if( iext != ItemCosts.ITEM.HEADSTART ){
 					return GlobalData.totalCoins >= ItemCosts.costs[iext];
 				}
+			}else if( this.name.Contains("item_skip") ){
+				return GlobalData.totalCoins >= GlobalData.GetSkipCost(MissionControl.missionLevel);
 			}
 		}
 
