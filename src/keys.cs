@@ -55,41 +55,41 @@ public class Keys
 
 	public static void SetInt(string key, int value)
 	{
-		Refresh(key, Keys.Key.Type.Int, value.ToString(), Keys.Action.Set);
+		Refresh(key, Keys.Key.Type.Int, value.ToString(System.Globalization.CultureInfo.InvariantCulture), Keys.Action.Set);
 		PlayerPrefsEncrypted.SetInt(key, value);
 	}
 	
 	public static int GetInt(string key)
 	{
 		int value = PlayerPrefsEncrypted.GetInt(key, 0);
-		Refresh(key, Keys.Key.Type.Int, value.ToString(), Keys.Action.Get);
+		Refresh(key, Keys.Key.Type.Int, value.ToString(System.Globalization.CultureInfo.InvariantCulture), Keys.Action.Get);
 		return value;
 	}
 	
 	public static int GetInt(string key, int default_value)
 	{
 		int value = PlayerPrefsEncrypted.GetInt(key, default_value);
-		Refresh(key, Keys.Key.Type.Int, value.ToString(), Keys.Action.Get);
+		Refresh(key, Keys.Key.Type.Int, value.ToString(System.Globalization.CultureInfo.InvariantCulture), Keys.Action.Get);
 		return value;
 	}
 	
 	public static void SetFloat(string key, float value)
 	{
-		Refresh(key, Keys.Key.Type.Float, value.ToString(), Keys.Action.Set);
+		Refresh(key, Keys.Key.Type.Float, value.ToString(System.Globalization.CultureInfo.InvariantCulture), Keys.Action.Set);
 		PlayerPrefsEncrypted.SetFloat(key, value);
 	}
 	
 	public static float GetFloat(string key)
 	{
 		float value = PlayerPrefsEncrypted.GetFloat(key, 0);
-		Refresh(key, Keys.Key.Type.Float, value.ToString(), Keys.Action.Get);
+		Refresh(key, Keys.Key.Type.Float, value.ToString(System.Globalization.CultureInfo.InvariantCulture), Keys.Action.Get);
 		return value;
 	}
 	
 	public static float GetFloat(string key, float default_value)
 	{
 		float value = PlayerPrefsEncrypted.GetFloat(key, default_value);
-		Refresh(key, Keys.Key.Type.Float, value.ToString(), Keys.Action.Get);
+		Refresh(key, Keys.Key.Type.Float, value.ToString(System.Globalization.CultureInfo.InvariantCulture), Keys.Action.Get);
 		return value;
 	}
 	
@@ -137,8 +137,8 @@ public class Keys
 	}
 
 	/// <summary>
-	/// Stored as key;type;key;type with no trailing delimiter; an empty registry writes nothing,
-	/// leaving any older list in place.
+	/// Stored as key;type;key;type with no trailing delimiter; an empty registry removes the stored
+	/// list.
 	/// </summary>
 	static void StoreKeys()
 	{
@@ -154,7 +154,10 @@ public class Keys
 				value += delimiter;
 		}
 		if(value == string.Empty)
+		{
+			PlayerPrefsEncrypted.DeleteKey("Keys List");
 			return;
+		}
 		PlayerPrefsEncrypted.SetString("Keys List", value);
 	}
 
@@ -190,8 +193,8 @@ public class Keys
 	}
 	
 	/// <summary>
-	/// Any Get, Set or Delete records the key, so a key read once with its default is later
-	/// serialized and synced too.
+	/// Any Get or Set records the key and a Delete removes it, so a key read once with its default
+	/// is later serialized and synced too.
 	/// </summary>
 	static void Refresh(string key, Key.Type type, string value, Keys.Action action)
 	{
@@ -226,7 +229,7 @@ public class Keys
 		if(deleted.key != null)
 			keys.Remove(deleted.key);
 
-		if(!found)
+		if(!found && action != Keys.Action.Delete)
 		{
 			Key nkey = new Key();
 			nkey.key = key;
@@ -287,13 +290,12 @@ public class Keys
 			if(key == null)
 				continue;
 
-			if(!keys.ContainsKey(key.key))
-				keys[key.key] = key;
+			keys[key.key] = key;
 
 			switch(key.type)
 			{
-			case Key.Type.Int: PlayerPrefsEncrypted.SetInt(key.key, int.Parse(key.value)); break;
-			case Key.Type.Float: PlayerPrefsEncrypted.SetFloat(key.key, float.Parse(key.value)); break;
+			case Key.Type.Int: PlayerPrefsEncrypted.SetInt(key.key, int.Parse(key.value, System.Globalization.CultureInfo.InvariantCulture)); break;
+			case Key.Type.Float: PlayerPrefsEncrypted.SetFloat(key.key, float.Parse(key.value, System.Globalization.CultureInfo.InvariantCulture)); break;
 			case Key.Type.String: PlayerPrefsEncrypted.SetString(key.key, key.value); break;
 			}
 		}
