@@ -476,9 +476,9 @@ public class GlobalData : MonoBehaviour {
 		{
 			cost = (int)ItemCosts.costs[item];
 
-			if(item!=ItemCosts.ITEM.SHIRT){
+			if(totalCoins >= cost && item!=ItemCosts.ITEM.SHIRT){
 				mobileIntegration.trackEvent("Coins Gastadas", "Store", "CoinsGastadas-Store-Objeto-" + item.ToString(), cost);
-			}else{
+			}else if(totalCoins >= cost){
 				
 				if(buyDrinkFromStore){
 					mobileIntegration.trackEvent("Coins Gastadas", "Store", "CoinsGastadas-Store-Objeto-" + item.ToString(), cost);
@@ -742,7 +742,7 @@ public class GlobalData : MonoBehaviour {
 	
 	void OnApplicationPause(bool pauseStatus)
 	{
-		if (Time.timeScale <= 0.00001f)
+		if (Time.timeScale <= 0.00001f && pauseStatus == false)
 			return;
 		
 		if (pauseStatus == true)
@@ -1115,7 +1115,7 @@ public class GlobalData : MonoBehaviour {
 		}
 		else
 		{
-			Keys.SetString("DOUBLE_COINS_TIME", secondsLeftDoubleCoins.ToString());
+			Keys.SetString("DOUBLE_COINS_TIME", secondsLeftDoubleCoins.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 	}
 	
