@@ -100,4 +100,17 @@ public class MendTests {
 			Assert.Equal(2500, Player.Number(screen, "coins"));
 		}
 	}
+
+	/// <summary>This device read its unused save-me before signing in; the cloud's used one is what goes back.</summary>
+	[Fact]
+	public void TheProgressMergedAtSignInGoesBackToTheCloud() {
+		string scores = Path.Combine(Path.GetTempPath(), "runner-scores-" + System.Guid.NewGuid().ToString("N") + ".json");
+		File.WriteAllText(scores, "{\"players\":{\"me1\":{\"name\":\"Me\",\"prefs\":\"DID_SAVE_ME|yes|2\"}}}");
+		using (HostRun game = new HostRun(Player.Veteran, "--facebook", Account(), "--scores", scores)) {
+			game.Show("click ButtonPlay", "wait 0.5");
+			Assert.Equal("Free", Player.Label(RunJobs.Graze(game), "SaveMe.Cost"));
+			game.Show("click ButtonSkipWait", "wait 3", "click ButtonExitToMenu", "wait 2", "click StatsLogin", "wait 1");
+		}
+		Assert.Contains("DID_SAVE_ME|yes|", File.ReadAllText(scores));
+	}
 }

@@ -16,7 +16,7 @@ public class RunJobs {
 	}
 
 	/// <summary>Two quick lane changes to the left graze the rail twice: the second graze is a crash.</summary>
-	static string Graze(HostRun game) {
+	internal static string Graze(HostRun game) {
 		game.Show("press left", "wait 0.3", "press left", "wait 1.3");
 		return game.Show("press left", "wait 0.5", "press left", "wait 2");
 	}
