@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Wraps PlayerPrefsEncrypted and remembers every key used with its type, so all values can be
@@ -55,41 +56,41 @@ public class Keys
 
 	public static void SetInt(string key, int value)
 	{
-		Refresh(key, Keys.Key.Type.Int, value.ToString(System.Globalization.CultureInfo.InvariantCulture), Keys.Action.Set);
+		Refresh(key, Keys.Key.Type.Int, value.ToString(CultureInfo.InvariantCulture), Keys.Action.Set);
 		PlayerPrefsEncrypted.SetInt(key, value);
 	}
 	
 	public static int GetInt(string key)
 	{
 		int value = PlayerPrefsEncrypted.GetInt(key, 0);
-		Refresh(key, Keys.Key.Type.Int, value.ToString(System.Globalization.CultureInfo.InvariantCulture), Keys.Action.Get);
+		Refresh(key, Keys.Key.Type.Int, value.ToString(CultureInfo.InvariantCulture), Keys.Action.Get);
 		return value;
 	}
 	
 	public static int GetInt(string key, int default_value)
 	{
 		int value = PlayerPrefsEncrypted.GetInt(key, default_value);
-		Refresh(key, Keys.Key.Type.Int, value.ToString(System.Globalization.CultureInfo.InvariantCulture), Keys.Action.Get);
+		Refresh(key, Keys.Key.Type.Int, value.ToString(CultureInfo.InvariantCulture), Keys.Action.Get);
 		return value;
 	}
 	
 	public static void SetFloat(string key, float value)
 	{
-		Refresh(key, Keys.Key.Type.Float, value.ToString(System.Globalization.CultureInfo.InvariantCulture), Keys.Action.Set);
+		Refresh(key, Keys.Key.Type.Float, value.ToString(CultureInfo.InvariantCulture), Keys.Action.Set);
 		PlayerPrefsEncrypted.SetFloat(key, value);
 	}
 	
 	public static float GetFloat(string key)
 	{
 		float value = PlayerPrefsEncrypted.GetFloat(key, 0);
-		Refresh(key, Keys.Key.Type.Float, value.ToString(System.Globalization.CultureInfo.InvariantCulture), Keys.Action.Get);
+		Refresh(key, Keys.Key.Type.Float, value.ToString(CultureInfo.InvariantCulture), Keys.Action.Get);
 		return value;
 	}
 	
 	public static float GetFloat(string key, float default_value)
 	{
 		float value = PlayerPrefsEncrypted.GetFloat(key, default_value);
-		Refresh(key, Keys.Key.Type.Float, value.ToString(System.Globalization.CultureInfo.InvariantCulture), Keys.Action.Get);
+		Refresh(key, Keys.Key.Type.Float, value.ToString(CultureInfo.InvariantCulture), Keys.Action.Get);
 		return value;
 	}
 	
@@ -294,8 +295,8 @@ public class Keys
 
 			switch(key.type)
 			{
-			case Key.Type.Int: PlayerPrefsEncrypted.SetInt(key.key, int.Parse(key.value, System.Globalization.CultureInfo.InvariantCulture)); break;
-			case Key.Type.Float: PlayerPrefsEncrypted.SetFloat(key.key, float.Parse(key.value, System.Globalization.CultureInfo.InvariantCulture)); break;
+			case Key.Type.Int: PlayerPrefsEncrypted.SetInt(key.key, int.Parse(key.value, CultureInfo.InvariantCulture)); break;
+			case Key.Type.Float: PlayerPrefsEncrypted.SetFloat(key.key, float.Parse(key.value, CultureInfo.InvariantCulture)); break;
 			case Key.Type.String: PlayerPrefsEncrypted.SetString(key.key, key.value); break;
 			}
 		}

@@ -11,9 +11,9 @@ using Xunit;
 [Collection("booted")]
 public class MendTests {
 
-	static string Account() {
+	internal static string Account(string name = "Me") {
 		string account = Path.Combine(Path.GetTempPath(), "runner-fb-" + System.Guid.NewGuid().ToString("N") + ".json");
-		File.WriteAllText(account, "{\"id\":\"me1\",\"name\":\"Me\",\"picture\":\"\",\"friends\":[]}");
+		File.WriteAllText(account, "{\"id\":\"me1\",\"name\":\"" + name + "\",\"picture\":\"\",\"friends\":[]}");
 		return account;
 	}
 

@@ -154,9 +154,7 @@ public class RunJobs {
 
 	[Fact]
 	public void TheFinalScoreOfAPlayerSignedInWithATrailingSpaceInTheName() {
-		string account = Path.Combine(Path.GetTempPath(), "runner-fb-" + System.Guid.NewGuid().ToString("N") + ".json");
-		File.WriteAllText(account, "{\"id\":\"me1\",\"name\":\"Ann \",\"picture\":\"\",\"friends\":[]}");
-		using (HostRun game = new HostRun(Player.Veteran, "--facebook", account)) {
+		using (HostRun game = new HostRun(Player.Veteran, "--facebook", MendTests.Account("Ann "))) {
 			game.Show("click ButtonStats", "wait 1", "click StatsLogin", "wait 1", "click StatsClose", "wait 1", "click ButtonPlay", "wait 0.5");
 			string screen = game.Show("press space", "wait 3", "click ButtonSkipWait", "wait 3");
 			Assert.Equal("Ann", Player.Label(screen, "FinalScore.BeatName"));
