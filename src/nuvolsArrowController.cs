@@ -15,8 +15,7 @@ public class nuvolsArrowController : MonoBehaviour {
 		if (Game.Instance.playerController.powerArrow == null)
 			return;
 
-		Vector3 playerPos = Game.Instance.playerController.powerArrow.transform.position;
-		playerPos = Game.Instance.playerController.powerArrow.transform.position + Game.Instance.playerController.transform.forward * 170.0f;
+		Vector3 playerPos = Game.Instance.playerController.powerArrow.transform.position + Game.Instance.playerController.transform.forward * 170.0f;
 		playerPos.y = newY;
 		transform.position = playerPos;
 		
@@ -25,8 +24,7 @@ public class nuvolsArrowController : MonoBehaviour {
 	void Update(){
 		if (Game.Instance.playerController.powerArrow == null)
 					return;
-		Vector3 playerPos = Game.Instance.playerController.powerArrow.transform.position;
-		playerPos = Game.Instance.playerController.powerArrow.transform.position + Game.Instance.playerController.transform.forward * 170.0f;
+		Vector3 playerPos = Game.Instance.playerController.powerArrow.transform.position + Game.Instance.playerController.transform.forward * 170.0f;
 		playerPos.y = newY;
 		transform.position = playerPos;
 	}
