@@ -60,7 +60,7 @@ public class PlayerAlmostDieState : BasePlayerState {
 
 		playerController.velUp += Game.Instance.gravity * Time.deltaTime;
 		if(playerController.character.isGrounded){
-			playerController.velUp = playerController.velUp = -Vector3.up*10;
+			playerController.velUp = -Vector3.up*10;
 		}
 
 		// Moves back at 4 units per second. Once the remaining distance goes negative, the
@@ -70,8 +70,8 @@ public class PlayerAlmostDieState : BasePlayerState {
 		distance -= Mathf.Abs ( playerController.velLateral.magnitude );
 
 		if(distance <= 0){
-			float tmp = - distance;
-			playerController.velLateral -= GetCorrectDir(-playerController.almostDieDir) * tmp;
+			float overshoot = - distance;
+			playerController.velLateral -= GetCorrectDir(-playerController.almostDieDir) * overshoot;
 			playerController.ChangeState(EPlayerState.PS_RUNNING);
 		}
 
