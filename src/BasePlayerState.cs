@@ -218,8 +218,6 @@ public class BasePlayerState  {
 		if(  hit.collider.tag == "Projectile" || playerController.currentStateEnum == EPlayerState.PS_BURN_DEATH)
 						return false;
 
-		Vector3 pointDiff = playerController.transform.position - hit.point;
-
 		// A head-on hit needs a normal pointing mostly backward (z < -0.8) and nearly horizontal
 		// (|y| < 0.2), so floor and ramp contacts don't count.
 		if(hit.normal.z < -0.8f) {
@@ -281,7 +279,6 @@ public class BasePlayerState  {
 		}
 
 
-		Vector3 pointDiff = playerController.transform.position - hit.point;
 		// A side hit needs a normal that is mostly lateral and not facing back (z > -0.2). When
 		// EnterPursuer already triggered the lateral fail, false is returned so the near miss is
 		// not flagged as well.

@@ -48,7 +48,6 @@ public class PowerUp : MonoBehaviour {
 		delta.y = 0;
 		
 		float angle = Vector3.Angle(Game.Instance.playerController.transform.forward, delta);
-		float dist = delta.magnitude;
 		
 		if(Mathf.Abs(angle) < 90){
 			gameObject.SetActive(false);
