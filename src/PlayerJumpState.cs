@@ -15,8 +15,8 @@ public class PlayerJumpState : BasePlayerState {
 		playerController.ResetAllTriggers();
 		playerController.animator.SetTrigger("tJump");
 
-		// Power slot 2 is checked by raw index.
-		if(playerController.powerController.Powers[2].IsActive){
+		// With the boots power on, the jump plays the power-up's sound.
+		if(playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_BOOTS)].IsActive){
 			AudioManager.instance.PlaySoundPlayer("Powerup_salto");
 		}
 

@@ -167,7 +167,7 @@ public class PlayerPowerBowState : BasePlayerState {
 				playerController.transform.position = landingPos - playerController.transform.forward * 4;
 				trueend = true;
 
-				Game.Instance.playerController.powerController.Powers[1].OnExit ();
+				Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_HIGHARROW)].OnExit ();
 				playerController.ChangeState(EPlayerState.PS_RUNNING);
 				Game.Instance.cameraController.ChangeState(ECameraState.CS_INGAME);
 				return;
