@@ -32,7 +32,7 @@ public class PlayerPowerBowState : BasePlayerState {
 	int changeDir = 0;
 	Vector3 accumul;
 
-	Animal aniaml;
+	Animal skeleton;
 
 	Vector3 initialPos;
 
@@ -211,7 +211,7 @@ public class PlayerPowerBowState : BasePlayerState {
 		// landing does nothing.
 		if( playerController.powerArrow.transform.position.y < 1.0f ) {
 
-			if( aniaml != null ) {
+			if( skeleton != null ) {
 				if (nuvols) {
 					nuvols.SetActive(false);
 				}
@@ -222,7 +222,7 @@ public class PlayerPowerBowState : BasePlayerState {
 				
 				end = true;
 				timeToEndTruly = 0.6f;
-				((Skeleton)aniaml).ChangeState( ESkeletonStates.SKE_DEAD );
+				((Skeleton)skeleton).ChangeState( ESkeletonStates.SKE_DEAD );
 			}
 		}
 
@@ -288,7 +288,7 @@ public class PlayerPowerBowState : BasePlayerState {
 		animal.Begin();
 		animal.retarded = true;
 		animal.stayStill = true;
-		aniaml = animal;
+		skeleton = animal;
 		
 		playerController.timesToDie = 0;
 		playerController.fTimeRecu = -1;
