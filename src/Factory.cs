@@ -28,7 +28,7 @@ public class Factory : MonoBehaviour {
 		foreach (GameObject prefab in prefabs) {
 			if (prefab.name != name)
 				continue;
-			GameObject copy = (GameObject)Instantiate(prefab);
+			GameObject copy = Instantiate(prefab);
 			copy.name = name;
 			copy.SetActive(false);
 			copy.transform.parent = transform;
