@@ -45,9 +45,9 @@ public class WorldGenerator{
 				rootExitCurrentPosition = rootBloc.exits[0].gameObject.transform.position+ rootExitCurrentDirection * rootBloc.info.depthDistance*1.0f;
 			}
 
-			Vector3 playerDirInWorld = Game.Instance.playerController.transform.position;
-			Vector3 actualDirVector = playerDirInWorld - rootExitCurrentPosition;
-			Vector3 entradaDirVector = playerDirInWorld - rootBloc.exits[0].gameObject.transform.position;
+			Vector3 playerPosition = Game.Instance.playerController.transform.position;
+			Vector3 actualDirVector = playerPosition - rootExitCurrentPosition;
+			Vector3 entradaDirVector = playerPosition - rootBloc.exits[0].gameObject.transform.position;
 			
 			// Angles are taken on the XZ plane only, so jumping or falling does not change which
 			// side of the exit the player is on; under 90 degrees means the player is past the
@@ -82,12 +82,12 @@ public class WorldGenerator{
 					rootExitCurrentPosition = rootBloc.exits[l].gameObject.transform.position;
 				}
 			
-				Vector3 playerDirInWorld = Game.Instance.playerController.transform.position;
+				Vector3 playerPosition = Game.Instance.playerController.transform.position;
 
-				Vector3 actualDirVector = playerDirInWorld - rootExitCurrentPosition;
+				Vector3 actualDirVector = playerPosition - rootExitCurrentPosition;
 				float angle = Vector2.Angle(new Vector2(actualDirVector.x,actualDirVector.z),new Vector2(rootExitCurrentDirection.x,rootExitCurrentDirection.z)); 
 
-				Vector3 entradaDirVector = playerDirInWorld - rootBloc.exits[l].gameObject.transform.position;
+				Vector3 entradaDirVector = playerPosition - rootBloc.exits[l].gameObject.transform.position;
 				float angleBetweenDistances = Vector2.Angle( new Vector2(entradaDirVector.x,entradaDirVector.z),new Vector2(rootExitCurrentDirection.x,rootExitCurrentDirection.z)); 
 	
 				// With several exits, the one whose far side the player has crossed sets
@@ -195,9 +195,9 @@ public class WorldGenerator{
 					dataToProcess = subBlocData.childs[subBlocData.exits[i]];
 				}
 				
-				SubBloc subSubBlocData = container.childs[container.exits[i]];
+				SubBloc childBloc = container.childs[container.exits[i]];
 
-				AddSubBlocNode(subSubBlocData,dataToProcess,ref depth,container.exits[i]);
+				AddSubBlocNode(childBloc,dataToProcess,ref depth,container.exits[i]);
 				depth = depth +1;
 			}
 		}
