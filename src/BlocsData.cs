@@ -210,8 +210,8 @@ public class BlocsData : MonoBehaviour {
 			BlocData.CoinsGeneratorData myObj = obj as BlocData.CoinsGeneratorData;
 			writer.WriteAttributeString("CoinsGentype", myObj.iType.ToString());
 			writer.WriteAttributeString("NumCoinsJump", myObj.iNCoinsJump.ToString());
-			// Floats are written and later parsed with the current culture, so a comma-decimal
-			// locale changes the file format.
+			// Floats are written and later parsed with the invariant culture, so a comma-decimal
+			// locale does not change the file format.
 			writer.WriteAttributeString("Separationstraight", myObj.fSeparationStraight.ToString("F4", CultureInfo.InvariantCulture));
 			writer.WriteAttributeString("Offsetygeneral", myObj.fYOffsetGeneral.ToString("F4", CultureInfo.InvariantCulture));
 			writer.WriteAttributeString("CenterX", myObj.centerPosition.x.ToString("F4", CultureInfo.InvariantCulture));
