@@ -32,7 +32,7 @@ public class PlayerPowerBowState : BasePlayerState {
 	int changeDir = 0;
 	Vector3 accumul;
 
-	Animal aniaml;
+	Animal skeleton;
 
 	Vector3 initialPos;
 
@@ -167,7 +167,7 @@ public class PlayerPowerBowState : BasePlayerState {
 				playerController.transform.position = landingPos - playerController.transform.forward * 4;
 				trueend = true;
 
-				Game.Instance.playerController.powerController.Powers[1].OnExit ();
+				Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_HIGHARROW)].OnExit ();
 				playerController.ChangeState(EPlayerState.PS_RUNNING);
 				Game.Instance.cameraController.ChangeState(ECameraState.CS_INGAME);
 				return;
@@ -211,7 +211,7 @@ public class PlayerPowerBowState : BasePlayerState {
 		// landing does nothing.
 		if( playerController.powerArrow.transform.position.y < 1.0f ) {
 
-			if( aniaml != null ) {
+			if( skeleton != null ) {
 				if (nuvols) {
 					nuvols.SetActive(false);
 				}
@@ -222,7 +222,7 @@ public class PlayerPowerBowState : BasePlayerState {
 				
 				end = true;
 				timeToEndTruly = 0.6f;
-				((Skeleton)aniaml).ChangeState( ESkeletonStates.SKE_DEAD );
+				((Skeleton)skeleton).ChangeState( ESkeletonStates.SKE_DEAD );
 			}
 		}
 
@@ -288,7 +288,7 @@ public class PlayerPowerBowState : BasePlayerState {
 		animal.Begin();
 		animal.retarded = true;
 		animal.stayStill = true;
-		aniaml = animal;
+		skeleton = animal;
 		
 		playerController.timesToDie = 0;
 		playerController.fTimeRecu = -1;
