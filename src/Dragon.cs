@@ -149,22 +149,22 @@ public class Dragon : Animal {
 		if(numProjectiles%2==0){
 			for(int i = 0; i < numProjectiles; i++)
 			{
-				GameObject tmp = Game.Instance.factory.GetObject("OBJ_DragonBall_FX");
-				tmp.SetActive(true);
-				tmp.transform.position = trMouth.position;
+				GameObject fireBall = Game.Instance.factory.GetObject("OBJ_DragonBall_FX");
+				fireBall.SetActive(true);
+				fireBall.transform.position = trMouth.position;
 				
 				// Shots start aimed back along the player's facing, then each is yawed by its
 				// spread offset.
-				tmp.transform.rotation = Quaternion.LookRotation(-Game.Instance.playerController.transform.forward,Vector3.up);
+				fireBall.transform.rotation = Quaternion.LookRotation(-Game.Instance.playerController.transform.forward,Vector3.up);
 				
 				float a = angle;
 				float offsetAngle = a/numProjectiles;
 				
 				float halfAngle = a/2.0f;
 				
-				tmp.transform.localRotation = tmp.transform.localRotation*Quaternion.Euler(0,-(((-i)*offsetAngle)+halfAngle),0);
+				fireBall.transform.localRotation = fireBall.transform.localRotation*Quaternion.Euler(0,-(((-i)*offsetAngle)+halfAngle),0);
 				
-				DragonProjectile dp = tmp.GetComponent<DragonProjectile>();
+				DragonProjectile dp = fireBall.GetComponent<DragonProjectile>();
 				dp.SetTimeOut(2.0f);
 				
 				// Lerp factor is (difficulty-1)/9, so difficulty 1 gives 25 and 10 gives 35.
@@ -172,7 +172,7 @@ public class Dragon : Animal {
 				
 				dp.SetSpeed(speed);
 				
-				dp.dir = Quaternion.LookRotation(tmp.transform.forward);
+				dp.dir = Quaternion.LookRotation(fireBall.transform.forward);
 				
 				dp.OnCreate();
 				
@@ -182,11 +182,11 @@ public class Dragon : Animal {
 			
 			for(int i = 0; i < numProjectiles; i++)
 			{
-				GameObject tmp = Game.Instance.factory.GetObject("OBJ_DragonBall_FX");
-				tmp.SetActive(true);
-				tmp.transform.position = trMouth.position;
+				GameObject fireBall = Game.Instance.factory.GetObject("OBJ_DragonBall_FX");
+				fireBall.SetActive(true);
+				fireBall.transform.position = trMouth.position;
 				
-				tmp.transform.rotation = Quaternion.LookRotation(-Game.Instance.playerController.transform.forward,Vector3.up);
+				fireBall.transform.rotation = Quaternion.LookRotation(-Game.Instance.playerController.transform.forward,Vector3.up);
 				
 				float a = angle;
 				
@@ -202,9 +202,9 @@ public class Dragon : Animal {
 				
 				float halfAngle = a/2.0f;
 				
-				tmp.transform.localRotation = tmp.transform.localRotation*Quaternion.Euler(0,-(((-i)*offsetAngle)+halfAngle),0);
+				fireBall.transform.localRotation = fireBall.transform.localRotation*Quaternion.Euler(0,-(((-i)*offsetAngle)+halfAngle),0);
 				
-				DragonProjectile dp = tmp.GetComponent<DragonProjectile>();
+				DragonProjectile dp = fireBall.GetComponent<DragonProjectile>();
 				dp.SetTimeOut(3.0f);
 				
 				float speed;
@@ -220,7 +220,7 @@ public class Dragon : Animal {
 				
 				float speedAbs = Mathf.Abs(speed);
 				
-				dp.dir = Quaternion.LookRotation(tmp.transform.forward);
+				dp.dir = Quaternion.LookRotation(fireBall.transform.forward);
 				
 				dp.SetSpeed(speedAbs);
 				
@@ -268,20 +268,20 @@ public class Dragon : Animal {
 		imageBar.fillAmount = (float)hp/(float)totalhp;
 		
 
-		GameObject fac;
+		GameObject fx;
 		
 		if(isCritical){
-			fac = Game.Instance.factory.GetObject("Hit DRAGON CRIT");
+			fx = Game.Instance.factory.GetObject("Hit DRAGON CRIT");
 		}else{
-			fac = Game.Instance.factory.GetObject("Hit DRAGON");
+			fx = Game.Instance.factory.GetObject("Hit DRAGON");
 		}
 		
-		fac.SetActive(true);
-		fac.transform.position = point;
+		fx.SetActive(true);
+		fx.transform.position = point;
 		
-		fac.transform.rotation = Quaternion.LookRotation(Game.Instance.playerController.transform.forward);
+		fx.transform.rotation = Quaternion.LookRotation(Game.Instance.playerController.transform.forward);
 			
-		ParticlesHit ps = fac.GetComponent<ParticlesHit>();
+		ParticlesHit ps = fx.GetComponent<ParticlesHit>();
 			
 		ps.follow = goDragon.transform;
 		ps.offset = point-goDragon.transform.position;

@@ -19,7 +19,7 @@ public class FireThrowerObstacle : BaseObstacle {
 	public AudioSource audioSource;
 
 	float lastThrow = 0f;
-	float T = 0f;
+	float throwInterval = 0f;
 
 	public override void Begin() {
 		active = true;
@@ -39,9 +39,9 @@ public class FireThrowerObstacle : BaseObstacle {
 
 		// A fireRate of 2 gives one throw every 0.5 s; zero gives an infinite interval, so no
 		// further throws.
-		T = 1f / fireRate;
+		throwInterval = 1f / fireRate;
 
-		if(Time.time - lastThrow >= T) {
+		if(Time.time - lastThrow >= throwInterval) {
 			// The factory name must match a pooled prefab carrying BaseProjectile, or the calls
 			// below throw.
 			GameObject projectileObj = Game.Instance.factory.GetObject(fireballName);

@@ -68,11 +68,11 @@ public class SpiderMoveState:BaseSpiderState
 
       float movemag = move.magnitude;
 
-      float dd =Vector2.Distance(new Vector2(this.spider.transform.position.x,this.spider.transform.position.z),new Vector2(this.target.x,this.target.z));
+      float distanceToTarget =Vector2.Distance(new Vector2(this.spider.transform.position.x,this.spider.transform.position.z),new Vector2(this.target.x,this.target.z));
 
       // Snap onto the target when this frame's step would reach or pass it, so the spider never
       // overshoots or oscillates; at 5 units/s and 0.02 s a frame that step is 0.1.
-      if( dd<=movemag)
+      if( distanceToTarget<=movemag)
       {
         this.spider.transform.position=this.target;
         this.spider.ChangeState(ESpiderStates.SPIDER_IDLE);
