@@ -38,7 +38,6 @@ public class BaseObstacle : MonoBehaviour {
 			dirToPlayer.y = 0f;
 
 			float ang = Vector3.Angle(Game.Instance.playerController.transform.forward, dirToPlayer);
-			float distance = dirToPlayer.magnitude;
 			// An angle under 90 means the obstacle lies behind that point along the player's
 			// forward axis, so it is hidden.
 			if(Mathf.Abs(ang) < 90f) {

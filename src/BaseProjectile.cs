@@ -43,7 +43,6 @@ public class BaseProjectile : MonoBehaviour
 		delta.y = 0;
 		
 		float angle = Vector3.Angle(Game.Instance.playerController.transform.forward, delta);
-		float dist = delta.magnitude;
 		
 		if(Mathf.Abs(angle) < 90){
 			OnDestroy();
