@@ -54,7 +54,7 @@ public class IceProjectile : BaseProjectile {
 				}
 				
 				// Collider off so physics contacts do not replay the impact.
-				this.collider.enabled = false;;
+				this.collider.enabled = false;
 				return;
 			}
 			

@@ -197,7 +197,7 @@ public class PursuerController : MonoBehaviour
 
         // The ray only reaches the target point and only tests cameraPursuerMask, so objects
         // behind the runner or on other layers do not count.
-        if (Physics.Raycast(Game.Instance.cameraController.transform.position, (point - Game.Instance.cameraController.transform.position).normalized, out hit, Vector3.Distance(point, Game.Instance.cameraController.transform.position), (int)Game.Instance.cameraPursuerMask))
+        if (Physics.Raycast(Game.Instance.cameraController.transform.position, (point - Game.Instance.cameraController.transform.position).normalized, out hit, Vector3.Distance(point, Game.Instance.cameraController.transform.position), Game.Instance.cameraPursuerMask))
         {
             //hit pursuer
             return true;
