@@ -298,22 +298,22 @@ public class UIGameController : UIPanelGeneric
     /// </summary>
     public void RepositionTable(float seconds)
     {
-        int num = 1;
+        int slotNumber = 1;
         for (int i = 0; i < powers.Count; i++)
         {
             if (!powers[i].gameObject.activeSelf)
                 continue;
 
-            powers[i].gameObject.name = num.ToString();
-            num++;
+            powers[i].gameObject.name = slotNumber.ToString();
+            slotNumber++;
         }
         for (int i = 0; i < powers.Count; i++)
         {
             if (powers[i].gameObject.activeSelf)
                 continue;
 
-            powers[i].gameObject.name = num.ToString();
-            num++;
+            powers[i].gameObject.name = slotNumber.ToString();
+            slotNumber++;
         }
         powers.Sort(delegate(UIPower s1, UIPower s2) {
             return s1.gameObject.name.CompareTo(s2.gameObject.name);
