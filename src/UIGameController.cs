@@ -175,8 +175,7 @@ public class UIGameController : UIPanelGeneric
             // animating, so cards never overlap.
             if (queueSuperation.Count > 0 && !friendSuperation.GetVisible() && !friendSuperation.GetIsAnimating ())
             {
-                FBprofile theProfile = queueSuperation.Dequeue();
-                currentSupProfile = theProfile;
+                currentSupProfile = queueSuperation.Dequeue();
                 
                 int remainingScore = int.Parse(currentSupProfile.scores[0]) - GlobalData.score;
                 friendSuperation.SetScore(remainingScore);
@@ -277,8 +276,7 @@ public class UIGameController : UIPanelGeneric
         // above 50 go past the end.
         fillBitxos.fillAmount = comptadorBitxos / 50.0f;
 
-        Vector3 posWin = Vector3.zero;
-        posWin += Vector3.right * fillBitxos.fillAmount * fillBitxos.width;
+        Vector3 posWin = Vector3.right * fillBitxos.fillAmount * fillBitxos.width;
         spriteBitxos.transform.localPosition = posWin;
         
         spriteBitxos.gameObject.GetComponent<TweenColor>().ResetToBeginning();
@@ -824,15 +822,13 @@ public class UIGameController : UIPanelGeneric
     {
         initialTablePos = tablepower.transform.localPosition;
 
-        int i = 0;
         for (int j = 0; j < powers.Count; j++)
         {
 
             UIPower p = powers[j];
             p.Init ();
-            powersAvailability[i] = 1;
+            powersAvailability[j] = 1;
             p.gameObject.SetActive(false);
-            i++;
         }
         RepositionTable(0);
     }
