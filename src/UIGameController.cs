@@ -536,9 +536,9 @@ public class UIGameController : UIPanelGeneric
         {
             return;
         }
-        // Power index 3 is hard-coded; while it is active the multiplier number is drawn in orange
-        // using NGUI colour markup.
-        if (Game.Instance.playerController.powerController.Powers[3].IsActive)
+        // While the x2 score power is active the multiplier number is drawn in orange using NGUI
+        // colour markup.
+        if (Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_X2SCORE)].IsActive)
             labelMult.text = "X[FF4400]" + GlobalData.scoreMult.ToString();
         else
             labelMult.text = "X" + GlobalData.scoreMult.ToString();

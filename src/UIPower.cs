@@ -178,28 +178,28 @@ public class UIPower: MonoBehaviour {
 			if(type == TYPE.PW_JUMP) {
 				// The Powers indices used here are 0 magnet, 1 shoot, 2 jump, 3 double score, 4
 				// double coins and 5 drink; UpdateData must use the same mapping.
-				return (!Game.Instance.playerController.powerController.Powers[2].IsActive && !this.animating);
+				return (!Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_BOOTS)].IsActive && !this.animating);
 			}
 			
 			if(type == TYPE.PW_2X_COINS) {
-				return (!Game.Instance.playerController.powerController.Powers[4].IsActive && !this.animating);
+				return (!Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_X2COINS)].IsActive && !this.animating);
 			}
 			
 			if(type == TYPE.PW_2X_SCORE) {
-				return (!Game.Instance.playerController.powerController.Powers[3].IsActive && !this.animating);
+				return (!Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_X2SCORE)].IsActive && !this.animating);
 			}
 			
 			if(type == TYPE.PW_MAGNET) {
-				return (!Game.Instance.playerController.powerController.Powers[0].IsActive && !this.animating);
+				return (!Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_MAGNET)].IsActive && !this.animating);
 			}
 			
 			if(type == TYPE.PW_SHOOT || type == TYPE.INITIAL_SHOT) {
-				return (!Game.Instance.playerController.powerController.Powers[1].IsActive && !this.animating);
+				return (!Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_HIGHARROW)].IsActive && !this.animating);
 			}
 			
 			if(type == TYPE.DRINK) {
 				// The drink has ended once its state reports recharging, not when IsActive drops.
-				return ((DrinkPowerState)Game.Instance.playerController.powerController.Powers[5]).recharging && !this.animating;
+				return ((DrinkPowerState)Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_POTION)]).recharging && !this.animating;
 			}
 		}
 		// Any status other than ACTIVE never reports an end, so waiting or blinking slots are only
@@ -329,7 +329,7 @@ public class UIPower: MonoBehaviour {
 		if(type == TYPE.NONE) return;
 		float percent = 1.0f;
 		if(type == TYPE.PW_SHOOT || type == UIPower.TYPE.INITIAL_SHOT) {
-			if(Game.Instance.playerController.powerController.Powers[1].TimeRemaining > 0.0f) {
+			if(Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_HIGHARROW)].TimeRemaining > 0.0f) {
 				float shootDuration;
 				if(GlobalData.powerShootNormal) {
 					shootDuration = GlobalData.GetPowerDuration(GlobalData.POWER_SHOOT);
@@ -356,27 +356,27 @@ public class UIPower: MonoBehaviour {
 				
 				// With no time left percent stays 1, so a finished power shows a full overlay
 				// until it is removed.
-				percent = Game.Instance.playerController.powerController.Powers[1].TimeRemaining/t;
+				percent = Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_HIGHARROW)].TimeRemaining/t;
 			}
 		} else if(type == TYPE.PW_MAGNET) {
-			if(Game.Instance.playerController.powerController.Powers[0].TimeRemaining > 0.0f) {
-				percent = Game.Instance.playerController.powerController.Powers[0].TimeRemaining/GlobalData.GetPowerDuration(GlobalData.POWER_MAG);
+			if(Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_MAGNET)].TimeRemaining > 0.0f) {
+				percent = Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_MAGNET)].TimeRemaining/GlobalData.GetPowerDuration(GlobalData.POWER_MAG);
 			}
 		} else if(type == TYPE.PW_JUMP) {
-			if(Game.Instance.playerController.powerController.Powers[2].TimeRemaining > 0.0f) {
-				percent = Game.Instance.playerController.powerController.Powers[2].TimeRemaining/GlobalData.GetPowerDuration(GlobalData.POWER_JUMP);
+			if(Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_BOOTS)].TimeRemaining > 0.0f) {
+				percent = Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_BOOTS)].TimeRemaining/GlobalData.GetPowerDuration(GlobalData.POWER_JUMP);
 			}
 		} else if(type == TYPE.PW_2X_SCORE) {
-			if(Game.Instance.playerController.powerController.Powers[3].TimeRemaining > 0.0f) {
-				percent = Game.Instance.playerController.powerController.Powers[3].TimeRemaining/GlobalData.GetPowerDuration(GlobalData.POWER_2XSCORE);
+			if(Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_X2SCORE)].TimeRemaining > 0.0f) {
+				percent = Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_X2SCORE)].TimeRemaining/GlobalData.GetPowerDuration(GlobalData.POWER_2XSCORE);
 			}
 		} else if(type == TYPE.PW_2X_COINS) {
-			if(Game.Instance.playerController.powerController.Powers[4].TimeRemaining > 0.0f) {
-				percent = Game.Instance.playerController.powerController.Powers[4].TimeRemaining/GlobalData.GetPowerDuration(GlobalData.POWER_2XCOIN);
+			if(Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_X2COINS)].TimeRemaining > 0.0f) {
+				percent = Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_X2COINS)].TimeRemaining/GlobalData.GetPowerDuration(GlobalData.POWER_2XCOIN);
 			}
 		} else if(type == TYPE.DRINK) {
-			if(Game.Instance.playerController.powerController.Powers[5].TimeRemaining > 0.0f) {
-				percent = Game.Instance.playerController.powerController.Powers[5].TimeRemaining/GlobalData.samarretaDuration;
+			if(Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_POTION)].TimeRemaining > 0.0f) {
+				percent = Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_POTION)].TimeRemaining/GlobalData.samarretaDuration;
 			}
 		}
 		setPercent(percent);
