@@ -84,7 +84,6 @@ public class UIPower: MonoBehaviour {
 	/// press.
 	/// </summary>
 	public void SetStatus(STATUS newStatus) {
-		STATUS lastStatus = this.status;
 		this.status = newStatus;
 		this.goRebg.SetActive(false);
 		
@@ -146,7 +145,7 @@ public class UIPower: MonoBehaviour {
 			
 			this.tweenBlink.gameObject.SetActive(true);
 			this.tweenBlink.enabled = true;
-			UISprite sprite = (UISprite)this.tweenBlink.gameObject.GetComponent<UISprite>();
+			UISprite sprite = this.tweenBlink.gameObject.GetComponent<UISprite>();
 			sprite.color = new Color(0.25f, 0.25f, 0.25f, 1.0f);
 			sprite.transform.localScale = new Vector3(1.2f, 1.2f, 1.0f);
 			tweenBlink.PlayForward();
