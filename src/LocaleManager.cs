@@ -41,18 +41,18 @@ public class LocaleManager {
 	public static string formatNumber(int number){
 		string[] bits = number.ToString().Split(".,".ToCharArray());
 		string mainNumber = bits[0];
-		string decimalNumber = string.Empty;
+		string formatted = string.Empty;
 		
 		for(int i = mainNumber.Length-1;i>=0;i--){
 			if( ((mainNumber.Length - i-1)%3) == 0 && (mainNumber.Length - i-1)>0 && mainNumber[i] != '-' ){
-				decimalNumber = mile_separator + decimalNumber;
+				formatted = mile_separator + formatted;
 			}
-			decimalNumber = mainNumber[i] + decimalNumber;
+			formatted = mainNumber[i] + formatted;
 		}
 		if(bits.Length>1){
-			decimalNumber = decimalNumber + decimal_separator + bits[1];
+			formatted = formatted + decimal_separator + bits[1];
 		}
-		return decimalNumber;
+		return formatted;
 	}
 	
 
@@ -87,36 +87,30 @@ public class LocaleManager {
 
 	public static string getLiteral(string key, string lab1, string val1){
 		
-		string tex = key;	
-		
 		Dictionary<string,string> labels = new Dictionary<string,string>();
 		labels.Add(lab1, val1);
 		
-		return getLiteral(tex, labels);
+		return getLiteral(key, labels);
 	}
 	
 	public static string getLiteral(string key, string lab1, string val1, string lab2, string val2){
-		
-		string tex = key;	
 		
 		Dictionary<string,string> labels = new Dictionary<string,string>();
 		labels.Add(lab1, val1);
 		labels.Add(lab2, val2);
 		
-		return getLiteral(tex, labels);
+		return getLiteral(key, labels);
 	}
 
 
 	public static string getLiteral(string key, string lab1, string val1,string lab2, string val2,string lab3, string val3){
-		
-		string tex = key;	
 		
 		Dictionary<string,string> labels = new Dictionary<string,string>();
 		labels.Add(lab1, val1);
 		labels.Add(lab2, val2);
 		labels.Add(lab3, val3);
 		
-		return getLiteral(tex, labels);
+		return getLiteral(key, labels);
 	}
 	
 	public static string getLiteral(string key){
