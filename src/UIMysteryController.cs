@@ -257,17 +257,17 @@ public class UIMysteryController : UIPanelGeneric {
 	{
 		// Thresholds give CUP 5%, SHOOT 10%, PLUS 10%, COINS_BAG 30%, COINS_HANDFUL 26.25%, and
 		// the remaining 18.75% goes to SHIRT.
-		float aux = Random.Range (0f, 1f);
+		float roll = Random.Range (0f, 1f);
 
-		if (aux <= 0.05f)
+		if (roll <= 0.05f)
 			return PRIZE.CUP;
-		else if (aux <= 0.15f)
+		else if (roll <= 0.15f)
 			return PRIZE.SHOOT;
-		else if (aux <= 0.25f)
+		else if (roll <= 0.25f)
 			return PRIZE.PLUS;
-		else if (aux <= 0.55)
+		else if (roll <= 0.55)
 			return PRIZE.COINS_BAG;
-		else if (aux <= 0.8125f)
+		else if (roll <= 0.8125f)
 			return PRIZE.COINS_HANDFUL;
         else if (GlobalData.nSamarretes < 15)
             return PRIZE.SHIRT;
