@@ -66,7 +66,7 @@ public class UIFinalScore : MonoBehaviour
             shareButton.transform.localPosition = new Vector3(shareButton.transform.localPosition.x, fButtonShareOptimalPos, shareButton.transform.localPosition.z);
 
             int indexMaxBeat = -1;
-            int maxDifference = 0;
+            int maxBeatenScore = 0;
             bool alreadyFoundSomeone = false;
             // Picks the highest friend score still below the new total, which is the best friend
             // beaten. A friend with score 0 or below is never chosen.
@@ -77,10 +77,10 @@ public class UIFinalScore : MonoBehaviour
                 {
                     // Throws if a stored score is not an integer.
                     int resultscore = Int32.Parse(profile.scores[0]);
-                    if (GlobalData.score > resultscore && resultscore > maxDifference)
+                    if (GlobalData.score > resultscore && resultscore > maxBeatenScore)
                     {
                         alreadyFoundSomeone = true;
-                        maxDifference = resultscore;
+                        maxBeatenScore = resultscore;
                         indexMaxBeat = i;
                     }
                 }
