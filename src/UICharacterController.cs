@@ -93,11 +93,11 @@ public class UICharacterController : MonoBehaviour {
 	
 	private Quaternion rFinal;
 	public void centerOnTarget() {
-		GameObject o = characters[selectedTarget].model;
+		GameObject target = characters[selectedTarget].model;
 		
 		actualitzaGui(getCharActual());
 		
-		rFinal = Quaternion.LookRotation((o.transform.position-camera3D.transform.position),Vector3.up);
+		rFinal = Quaternion.LookRotation((target.transform.position-camera3D.transform.position),Vector3.up);
 		// Tilts the look rotation 20 degrees on X so the model sits lower in the frame.
 		rFinal *= Quaternion.Euler(-20, 0, 0);
 		
