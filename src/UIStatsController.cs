@@ -190,11 +190,11 @@ public class UIStatsController : UIPanelGeneric
 		if (lRank.Count > 0)
 			lRank.Clear ();
 
-		List<FBprofile> l = new List<FBprofile> ();
+		List<FBprofile> profiles = new List<FBprofile> ();
 
 
 		if (CloudScore.m_FriendScores.Count > 0)
-			l.AddRange (CloudScore.m_FriendScores);
+			profiles.AddRange (CloudScore.m_FriendScores);
 
 		if (FacebookCore.GetInstance () != null && FacebookCore.GetInstance ().me != null) {
 	
@@ -203,15 +203,15 @@ public class UIStatsController : UIPanelGeneric
 			if (FacebookCore.GetInstance ().me.scores.ContainsKey (0) && int.Parse (FacebookCore.GetInstance ().me.scores [0]) > GlobalData.highScore) {
 				GlobalData.highScore = int.Parse (FacebookCore.GetInstance ().me.scores [0]);
 			}
-			l.Add (FacebookCore.GetInstance ().me);
+			profiles.Add (FacebookCore.GetInstance ().me);
 		}
 
-		if (l.Count == 0)
+		if (profiles.Count == 0)
 			return;
 
 		// Copies key 0 of each profile's score table into score so the sort has a value for
 		// everyone; a profile without key 0 sorts as "0".
-		foreach (FBprofile fb in l) {
+		foreach (FBprofile fb in profiles) {
 			if (fb.scores.ContainsKey (0)) {
 				fb.score = fb.scores [0];
 			} else {
@@ -220,25 +220,25 @@ public class UIStatsController : UIPanelGeneric
 
 		}
 
-		l.Sort (delegate (FBprofile s1, FBprofile s2) {
+		profiles.Sort (delegate (FBprofile s1, FBprofile s2) {
 			// Sorts descending by the parsed score, so the highest score gets rank 1; a score
 			// string that does not parse as an int throws here and stops the fill.
 			return int.Parse (s2.score).CompareTo (int.Parse (s1.score));
 		}
 		);
 
-		for (int j = 0; j < l.Count; j++) {
-			GameObject o = (GameObject)Instantiate (prefab, Vector3.zero, Quaternion.identity);
-			o.transform.parent = table.transform;
+		for (int j = 0; j < profiles.Count; j++) {
+			GameObject row = (GameObject)Instantiate (prefab, Vector3.zero, Quaternion.identity);
+			row.transform.parent = table.transform;
 	
-			o.transform.localScale = Vector3.one;
-			Vector3 pos = o.transform.localPosition;
+			row.transform.localScale = Vector3.one;
+			Vector3 pos = row.transform.localPosition;
 			pos.z = 0;
-			o.transform.localPosition = pos;
+			row.transform.localPosition = pos;
 	
-			o.name = j.ToString ();
-			UIScorePlayerView s = o.GetComponent<UIScorePlayerView> ();
-			UISprite sp = o.GetComponent<UISprite> ();
+			row.name = j.ToString ();
+			UIScorePlayerView s = row.GetComponent<UIScorePlayerView> ();
+			UISprite sp = row.GetComponent<UISprite> ();
 
 			// Row width follows the panel and height keeps the sprite's aspect ratio, e.g. a 640
 			// wide panel and aspect 4 give a 160 high row.
@@ -249,7 +249,7 @@ public class UIStatsController : UIPanelGeneric
 			sp.alpha = 0;
 
 			string rank = (j + 1).ToString ();
-			string name = l [j].name;
+			string name = profiles [j].name;
 
 
 			// Names longer than 10 characters are cut to 7 characters plus "...", so the shown
@@ -259,8 +259,8 @@ public class UIStatsController : UIPanelGeneric
 
 			string score = string.Empty;
 
-			if (l [j].scores.ContainsKey (0)) {
-				score = LocaleManager.formatNumber (int.Parse (l [j].scores [0]));
+			if (profiles [j].scores.ContainsKey (0)) {
+				score = LocaleManager.formatNumber (int.Parse (profiles [j].scores [0]));
 			}
 			string extrasprite = "noProfileImg_icon";
 
@@ -268,7 +268,7 @@ public class UIStatsController : UIPanelGeneric
 
 			bool isMe = false;
 			if (FacebookCore.GetInstance ().me != null) {
-				isMe = (l [j].id == FacebookCore.GetInstance ().me.id);
+				isMe = (profiles [j].id == FacebookCore.GetInstance ().me.id);
 			}
 
 			if (isMe) {
@@ -285,7 +285,7 @@ public class UIStatsController : UIPanelGeneric
 			// The row index travels as the callback's data string because the image can arrive
 			// after later rows are added or after the list is rebuilt; the check drops images for
 			// rows that no longer exist or were replaced by a rebuild.
-			SocialUtil.GetInstance ().FetchImageFromURLAsync (l [j].picture, delegate(Texture2D theTexture, string data) {
+			SocialUtil.GetInstance ().FetchImageFromURLAsync (profiles [j].picture, delegate(Texture2D theTexture, string data) {
 				int index = int.Parse (data);
 				if (lRank.Count > 0) {
 					if (index >= 0 && index < lRank.Count && lRank [index] == s)
