@@ -175,8 +175,7 @@ public class UIGameController : UIPanelGeneric
             // animating, so cards never overlap.
             if (queueSuperation.Count > 0 && !friendSuperation.GetVisible() && !friendSuperation.GetIsAnimating ())
             {
-                FBprofile theProfile = queueSuperation.Dequeue();
-                currentSupProfile = theProfile;
+                currentSupProfile = queueSuperation.Dequeue();
                 
                 int remainingScore = int.Parse(currentSupProfile.scores[0]) - GlobalData.score;
                 friendSuperation.SetScore(remainingScore);
@@ -277,8 +276,7 @@ public class UIGameController : UIPanelGeneric
         // above 50 go past the end.
         fillBitxos.fillAmount = comptadorBitxos / 50.0f;
 
-        Vector3 posWin = Vector3.zero;
-        posWin += Vector3.right * fillBitxos.fillAmount * fillBitxos.width;
+        Vector3 posWin = Vector3.right * fillBitxos.fillAmount * fillBitxos.width;
         spriteBitxos.transform.localPosition = posWin;
         
         spriteBitxos.gameObject.GetComponent<TweenColor>().ResetToBeginning();
@@ -298,22 +296,22 @@ public class UIGameController : UIPanelGeneric
     /// </summary>
     public void RepositionTable(float seconds)
     {
-        int num = 1;
+        int slotNumber = 1;
         for (int i = 0; i < powers.Count; i++)
         {
             if (!powers[i].gameObject.activeSelf)
                 continue;
 
-            powers[i].gameObject.name = num.ToString();
-            num++;
+            powers[i].gameObject.name = slotNumber.ToString();
+            slotNumber++;
         }
         for (int i = 0; i < powers.Count; i++)
         {
             if (powers[i].gameObject.activeSelf)
                 continue;
 
-            powers[i].gameObject.name = num.ToString();
-            num++;
+            powers[i].gameObject.name = slotNumber.ToString();
+            slotNumber++;
         }
         powers.Sort(delegate(UIPower s1, UIPower s2) {
             return s1.gameObject.name.CompareTo(s2.gameObject.name);
@@ -538,9 +536,9 @@ public class UIGameController : UIPanelGeneric
         {
             return;
         }
-        // Power index 3 is hard-coded; while it is active the multiplier number is drawn in orange
-        // using NGUI colour markup.
-        if (Game.Instance.playerController.powerController.Powers[3].IsActive)
+        // While the x2 score power is active the multiplier number is drawn in orange using NGUI
+        // colour markup.
+        if (Game.Instance.playerController.powerController.Powers[PowerStateController.GetIndex(EPowerType.P_X2SCORE)].IsActive)
             labelMult.text = "X[FF4400]" + GlobalData.scoreMult.ToString();
         else
             labelMult.text = "X" + GlobalData.scoreMult.ToString();
@@ -824,15 +822,13 @@ public class UIGameController : UIPanelGeneric
     {
         initialTablePos = tablepower.transform.localPosition;
 
-        int i = 0;
         for (int j = 0; j < powers.Count; j++)
         {
 
             UIPower p = powers[j];
             p.Init ();
-            powersAvailability[i] = 1;
+            powersAvailability[j] = 1;
             p.gameObject.SetActive(false);
-            i++;
         }
         RepositionTable(0);
     }
