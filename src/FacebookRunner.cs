@@ -62,8 +62,7 @@ public class FacebookRunner : FacebookCore
                     Keys.SetInt("INVITED_" + friendList[i], 1);
                     GlobalData.AwardCups(1);
 
-                    string a = friendList[i];
-                    removeList.Add(a);
+                    removeList.Add(friendList[i]);
 
                     mobileIntegration.trackEvent("Trofeos Recibidos", "Social Invitar", "TrofeosRecibidos-Social-InvitarAmigos", 1);
                 }
@@ -75,7 +74,6 @@ public class FacebookRunner : FacebookCore
                 facebookIDToCheck.RemoveAll(item => removeList.Contains(item));
             }
 
-            string s = string.Empty;
             if (facebookIDToCheck.Count == 0)
             {
 
@@ -85,8 +83,7 @@ public class FacebookRunner : FacebookCore
             }
             else
             {
-                s = string.Join(",", facebookIDToCheck.ToArray());
-                PlayerPrefs.SetString("INVITATION_SENT", s);
+                PlayerPrefs.SetString("INVITATION_SENT", string.Join(",", facebookIDToCheck.ToArray()));
             }
 
         }
@@ -113,37 +110,37 @@ public class FacebookRunner : FacebookCore
 
             if (decodedResult.ContainsKey("request") && decodedResult.ContainsKey("to"))
             {
-                string v = String.Empty;
+                string pending = String.Empty;
                 ArrayList ids = (ArrayList)decodedResult["to"];
                 if (ids != null)
                 {
-                    v = PlayerPrefs.GetString("INVITATION_SENT", string.Empty);
-                    if (v != string.Empty)
+                    pending = PlayerPrefs.GetString("INVITATION_SENT", string.Empty);
+                    if (pending != string.Empty)
                     {
-                        string[] split = v.Split(',');
-                        List<string> tempList = new List<string>(split);
-                        if (tempList != null)
+                        string[] split = pending.Split(',');
+                        List<string> pendingList = new List<string>(split);
+                        if (pendingList != null)
                         {
                             for (int i = 0; i < ids.Count; i++)
                             {
                                 // IDs already pending are skipped, so repeated invites add no
                                 // duplicate entries.
-                                if (!tempList.Contains((string)ids[i]))
-                                    tempList.Add((string)ids[i]);
+                                if (!pendingList.Contains((string)ids[i]))
+                                    pendingList.Add((string)ids[i]);
                             }
 
-                            if (tempList.Count > 0)
-                                v = string.Join(",", tempList.ToArray());
+                            if (pendingList.Count > 0)
+                                pending = string.Join(",", pendingList.ToArray());
                         }
                     }
                     else
                     {
                         string[] flist = ids.ToArray(typeof(string)) as string[];
-                        v = string.Join(",", flist);
+                        pending = string.Join(",", flist);
                     }
 
-                    if (v != string.Empty)
-                        PlayerPrefs.SetString("INVITATION_SENT", v);
+                    if (pending != string.Empty)
+                        PlayerPrefs.SetString("INVITATION_SENT", pending);
                 }
             }
 
