@@ -127,7 +127,7 @@ public class GlobalData : MonoBehaviour {
 		int savedQuality = Keys.GetInt("QUALITY_SETTINGS", -1);
 		if (savedQuality == -1)
 		{
-			quality = 1;
+			quality = (int)UI_OptionsMenu.QUALITY_LEVEL.MEDIUM;
 		} else {
 			quality = savedQuality;
 		}
@@ -135,8 +135,8 @@ public class GlobalData : MonoBehaviour {
 		{
 			if(eventQualityChanged != null) eventQualityChanged(quality);
 		} else {
-			ChangeToQualityIfPossible(0);
-			CallEventQualityChanged(0);
+			ChangeToQualityIfPossible((int)UI_OptionsMenu.QUALITY_LEVEL.LOW);
+			CallEventQualityChanged((int)UI_OptionsMenu.QUALITY_LEVEL.LOW);
 		}
 
 		int audio = PlayerPrefs.GetInt("AUDIO_ON", 1);
