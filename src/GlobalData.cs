@@ -1147,8 +1147,7 @@ public class GlobalData : MonoBehaviour {
 	public static void SetSharetime()
 	{
 
-		string lastSharedStr = string.Empty;
-		lastSharedStr = System.DateTime.Now.ToString();
+		string lastSharedStr = System.DateTime.Now.ToString();
 
 		
 		Keys.SetString("day_shared", lastSharedStr); 
@@ -1167,12 +1166,12 @@ public class GlobalData : MonoBehaviour {
 	
 		
 		//for naming each mission except the boss mission
-		public static string GetAliasName(int misison){
+		public static string GetAliasName(int mission){
 		
 		string alias;
 			
-			alias = LocaleManager.getLiteral("mission_alias_num_"+misison);
-			if(alias == "mission_alias_num_"+misison){
+			alias = LocaleManager.getLiteral("mission_alias_num_"+mission);
+			if(alias == "mission_alias_num_"+mission){
 				return "Nobita";
 			}
 			
