@@ -116,8 +116,7 @@ public class Keys
 	
 	public static bool HasKey(string key)
 	{
-		bool value = PlayerPrefsEncrypted.HasKey(key);
-		return value;
+		return PlayerPrefsEncrypted.HasKey(key);
 	}
 
 	public static void DeleteKey(string key)
